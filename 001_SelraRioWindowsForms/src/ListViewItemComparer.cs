@@ -1,0 +1,207 @@
+#region Using Directives
+using System;
+using System.Windows.Forms;
+using System.Collections;
+using System.Diagnostics;
+using System.Globalization;
+#endregion
+
+namespace SelraRio.Windows.Forms
+{
+	public class ListViewItemComparer : IComparer
+	{
+
+		#region Declarations
+		public int						ColumnIndex;
+		public ComparerType				ColumnType;
+		public SortOrder				SortType;
+		public NumberStyles				AllowedNumberStyles;
+
+
+		#endregion
+
+		#region Constructors
+		public ListViewItemComparer()
+		{
+			ColumnIndex = 0;
+		}
+
+		public ListViewItemComparer ( int columnIndex, ComparerType columnType, SortOrder sortType )
+		{
+			AllowedNumberStyles	= NumberStyles.Any;
+
+			ColumnIndex			= columnIndex;
+			ColumnType			= columnType;
+			SortType			= sortType;
+		}
+        
+		public ListViewItemComparer ( int columnIndex, ComparerType columnType, SortOrder sortType, NumberStyles allowedNumberStyles ) : this(columnIndex, columnType, sortType)
+		{
+			AllowedNumberStyles	= allowedNumberStyles;
+		}
+		#endregion
+
+		#region Functions
+		public int Compare(object x, object y)
+		{
+			int	returnValue = 0;
+
+			ListViewItem lviX = x as ListViewItem;
+			ListViewItem lviY = y as ListViewItem;
+
+			if ( lviX != null && lviY != null ) 
+			{
+				string	stringx = String.Empty, stringy = String.Empty;
+
+				// A row with fewer subitems than ColumnIndex compares as an empty cell.
+				if ( ColumnIndex < lviX.SubItems.Count )
+					stringx = lviX.SubItems[ColumnIndex].Text;
+				
+				if ( ColumnIndex < lviY.SubItems.Count )
+					stringy = lviY.SubItems[ColumnIndex].Text;
+
+				long large;
+
+                // Descending order swaps the operands, so every branch below only has to compare
+                // ascending.
+                if (SortType == SortOrder.Descending)
+				{
+					string temp = stringx;
+					stringx = stringy;
+					stringy = temp;
+				}
+
+                
+				
+				// Empty cells always sort after non-empty ones, in both directions, because this
+				// runs after the swap for descending order.
+				if ( (stringx.Length == 0 || stringx == null) && stringy.Length > 0)
+					return 1;
+				else if ((stringy.Length == 0 || stringy == null) && stringx.Length > 0)
+					return -1;
+				else if ( stringx.Length == 0 && stringy.Length == 0 )
+					return 0;
+
+
+				switch (ColumnType)
+				{
+					case ComparerType.Integer:
+
+
+						try
+						{
+							// The subtraction can overflow, e.g. 2147483647 minus -1 wraps to a
+							// negative number and gives the wrong sign.
+							int largeInt = Int32.Parse(stringx, AllowedNumberStyles) - Int32.Parse(stringy, AllowedNumberStyles);
+							
+							if ( largeInt > 0 )
+								return 1;
+							else if ( largeInt < 0)
+								return -1;
+							else
+								return 0;
+						}
+						catch ( Exception exc )
+						{
+							Debug.WriteLine("CompareType.Ingteger Exception: " + exc.Message);
+							// A parse failure returns -1 for both orderings, so it is not a
+							// consistent ordering.
+							returnValue = -1;
+						}
+					break;
+
+					case ComparerType.Long:
+
+						try
+						{
+							// Long subtraction can overflow in the same way at the extremes of
+							// Int64.
+							large = Int64.Parse(stringx, AllowedNumberStyles) - Int64.Parse(stringy, AllowedNumberStyles);
+             
+							if ( large > 0 )
+								return 1;
+							else if ( large < 0)
+								return -1;
+							else
+								return 0;
+						}
+						catch ( Exception exc )
+						{
+							Debug.WriteLine("CompareType.Long Exception: " + exc.Message);
+							returnValue = -1;
+						}
+					break;
+
+
+					case ComparerType.Float:
+
+						try
+						{
+							float floatSub = float.Parse(stringx, AllowedNumberStyles) - float.Parse(stringy, AllowedNumberStyles);
+							
+							if ( floatSub > 0 )
+								return 1;
+							else if ( floatSub < 0)
+								return -1;
+							else
+								return 0;
+						}
+						catch
+						{
+							returnValue = -1;
+						}
+						break;
+
+					case ComparerType.DateTime:
+
+						try
+						{
+							// "today @" and "yesterday @" is customized text
+							
+							stringx = stringx.ToLower();
+							stringy = stringy.ToLower();
+					
+							// Replacing the words with a short date lets DateTime.Parse read text
+							// like "today @ 10:30"; the date uses the current culture.
+							if ( stringx.IndexOf("today @") >= 0 )
+								stringx = stringx.Replace("today @", DateTime.Now.ToShortDateString());
+							else if ( stringx.IndexOf("yesterday @") >= 0 )
+								stringx = stringx.Replace("yesterday @", DateTime.Now.AddDays(-1.0F).ToShortDateString());
+							
+							if ( stringy.IndexOf("today @") >= 0 )
+								stringy = stringy.Replace("today @", DateTime.Now.ToShortDateString());
+							else if ( stringy.IndexOf("yesterday @") >= 0 )
+								stringy = stringy.Replace("yesterday @", DateTime.Now.AddDays(-1.0F).ToShortDateString());
+
+							return DateTime.Compare(DateTime.Parse(stringx), DateTime.Parse(stringy ));
+
+						}
+						catch
+						{
+							returnValue = -1;
+						}
+						break;
+					case ComparerType.StringCaseInsensitive:
+						returnValue = String.Compare(stringx, stringy, true);
+						break;
+					case ComparerType.StringCaseSensitive:
+						returnValue = String.Compare(stringx, stringy, false);
+						break;
+					default:
+						returnValue = String.Compare(stringx, stringy, true);
+						break;
+
+				}
+			}
+			
+			// Either argument not being a ListViewItem leaves this at 0, so they compare as equal.
+			return returnValue;
+		}
+
+
+
+		#endregion
+
+
+	}
+}

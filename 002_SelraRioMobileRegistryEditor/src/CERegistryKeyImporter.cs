@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+
+namespace SelraRio.MobileRegistryEditor
+{
+    /// <summary>
+    /// Describes one problem found while importing a file. The line number is 0 and the text is
+    /// null when the problem is not tied to a specific line.
+    /// </summary>
+    public class ImportErrorEventArgs : EventArgs
+    {
+        private int lineNumber;
+        private string lineText;
+        private string errorMessage;
+
+        public int LineNumber
+        {
+            get { return lineNumber; }
+        }
+
+        public string LineText
+        {
+            get { return lineText; }
+        }
+
+        public string ErrorMessage
+        {
+            get { return errorMessage; }
+        }
+
+        public ImportErrorEventArgs(int linNumber, string lineText, string errorMessage)
+        {
+            this.lineText = lineText;
+            this.errorMessage = errorMessage;
+            this.lineNumber = linNumber;
+        }        
+    }
+
+    public class CERegistryKeyImporter
+    {
+        private string filePath;
+
+        public CERegistryKeyImporter(string filePath)
+        {
+            this.filePath = filePath;
+        }
+
+        /// <summary>
+        /// Reports a null path or any I/O exception through OnErrorFound instead of throwing.
+        /// </summary>
+        public void Import()
+        {
+            try
+            {
+                if (this.filePath == null)
+                {
+                    ImportErrorEventArgs er = new ImportErrorEventArgs(0, null,
+                        AppSettings.GetString("ImportErrorInvalidPath"));
+                    this.OnErrorFound(er);
+                    return;
+                }
+                char[] trimChars = new char[] {'[', ']'};
+                using (StreamReader reader = new StreamReader(this.filePath))
+                {
+                    // The first line is read and discarded as the header. The loop assignment
+                    // below overwrites it before it is used.
+                    string line = reader.ReadLine();
+                    string currKeyName = "";
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        // Only lines in "[...]" form are acted on; value lines and blank lines are
+                        // skipped. Trim removes every leading and trailing bracket, so "[[A]]"
+                        // yields "A".
+                        if (line.Length > 0 && line.StartsWith("[") && line.EndsWith("]"))
+                        {                            
+                            currKeyName = line.Trim(trimChars);
+                            this.CreateKey(currKeyName);
+                            
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                ImportErrorEventArgs er = new ImportErrorEventArgs(0, null, ex.Message);
+                this.OnErrorFound(er);
+            }
+        }
+
+        private void IsValidHeader(string headerLine)
+        {
+            
+        }
+
+        private void CreateKey(string keyName)
+        {
+            
+        }
+
+        public virtual void OnErrorFound(ImportErrorEventArgs e)
+        {
+
+        }
+    }
+}
