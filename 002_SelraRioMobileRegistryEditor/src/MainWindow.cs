@@ -162,7 +162,7 @@ namespace SelraRio.MobileRegistryEditor
             // The list view's sort glyph and its comparer both start on the Name column,
             // ascending, so they match.
             this.lvexValues.SetColumn(0, SortOrder.Ascending);
-            this.lvexValues.ListViewItemSorter = new ListViewItemComparer(0, ComparerType.String, SortOrder.Ascending);
+            this.lvexValues.ListViewItemSorter = new ListViewItemComparer(0, ComparerType.StringCaseInsensitive, SortOrder.Ascending);
 
             // A saved width is used only when it fits inside the window. A value of zero, a
             // negative value or one too wide falls back to 200 pixels.
@@ -509,7 +509,7 @@ namespace SelraRio.MobileRegistryEditor
         private void lvexValues_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
         {
             ListViewItemComparer comparer = new ListViewItemComparer(
-                e.Column, ComparerType.String, lvexValues.CurrentColumnSort);
+                e.Column, ComparerType.StringCaseInsensitive, lvexValues.CurrentColumnSort);
             this.lvexValues.ListViewItemSorter = comparer;
         }
 

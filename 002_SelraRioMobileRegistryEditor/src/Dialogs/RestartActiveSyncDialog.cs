@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Diagnostics;
 using OpenNETCF.Desktop.Communication;
-using W32 = OpenNETCF.Win32;
 
 namespace SelraRio.MobileRegistryEditor.Dialogs
 {
