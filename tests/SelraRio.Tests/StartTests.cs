@@ -5,6 +5,7 @@ using Xunit;
 
 namespace SelraRio.Tests
 {
+    [Collection("Device")]
     public class StartTests
     {
         [Fact]

@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+// The device stand-in holds one registry for the whole process, and the forms share one display.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SelraRio.Tests
+{
+    /// <summary>
+    /// Keeps Settings.xml of the tests out of the user's own settings folder.
+    /// </summary>
+    public class DeviceFixture
+    {
+        public DeviceFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME",
+                Path.Combine(Path.GetTempPath(), "SelraRio.Tests." + Process.GetCurrentProcess().Id));
+        }
+    }
+
+    [CollectionDefinition("Device")]
+    public class DeviceCollection : ICollectionFixture<DeviceFixture>
+    {
+    }
+
+    internal static class Find
+    {
+        public static T Control<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static TreeNode Node(TreeNode parent, string text)
+        {
+            return parent.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
+        }
+
+        public static MenuItem Item(Menu menu, string text)
+        {
+            return menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text);
+        }
+    }
+}
