@@ -40,6 +40,8 @@ namespace SelraRio.MobileRegistryEditor
     {
         private string filePath;
 
+        public event EventHandler<ImportErrorEventArgs> ErrorFound;
+
         public CERegistryKeyImporter(string filePath)
         {
             this.filePath = filePath;
@@ -93,14 +95,22 @@ namespace SelraRio.MobileRegistryEditor
             
         }
 
+        /// <summary>
+        /// Creates a key from its full name as the exporter writes it, e.g.
+        /// HKEY_LOCAL_MACHINE\Software\Acme, with every missing level below the root.
+        /// </summary>
         private void CreateKey(string keyName)
         {
-            
+            CERegistryKey baseKey = CERegistryKey.GetBaseKey(keyName);
+            if (baseKey == null)
+                throw new ArgumentException("Unknown root key: " + keyName);
+            baseKey.CreateSubKey(CERegistryKey.GetKeyPath(keyName)).Close();
         }
 
         public virtual void OnErrorFound(ImportErrorEventArgs e)
         {
-
+            if (this.ErrorFound != null)
+                this.ErrorFound(this, e);
         }
     }
 }

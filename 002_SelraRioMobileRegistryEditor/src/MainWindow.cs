@@ -62,6 +62,7 @@ namespace SelraRio.MobileRegistryEditor
         private MenuItem cmnuRefreshValues;
         private SelraRio.Windows.Forms.ListViewEx lvexValues;
         private MenuItem menuFile;
+        private MenuItem mnuImport;
         private MenuItem mnuExit;
         private MenuItem menuItem1;
         private MenuItem cmnuDeleteValue;
@@ -815,6 +816,25 @@ namespace SelraRio.MobileRegistryEditor
             }
         }
 
+        private void mnuImport_Click(object sender, System.EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "Registry Files (*.reg)|*.reg|All files (*.*)|*.*";
+            if (dialog.ShowDialog() == DialogResult.OK && this.Connect())
+            {
+                CERegistryKeyImporter importer = new CERegistryKeyImporter(dialog.FileName);
+                importer.ErrorFound += new EventHandler<ImportErrorEventArgs>(this.importer_ErrorFound);
+                importer.Import();
+                if (this.CurrentTreeView.SelectedNode != null)
+                    this.RefreshRegistryKey(this.CurrentTreeView.SelectedNode, true, true);
+            }
+        }
+
+        private void importer_ErrorFound(object sender, ImportErrorEventArgs e)
+        {
+            MessageBox.Show(this, e.ErrorMessage, "Error Importing File", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
         private void mnuExit_Click(object sender, System.EventArgs e)
         {
             this.Close();
@@ -1528,6 +1548,7 @@ namespace SelraRio.MobileRegistryEditor
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MainWindow));
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.menuFile = new System.Windows.Forms.MenuItem();
+			this.mnuImport = new System.Windows.Forms.MenuItem();
 			this.mnuExit = new System.Windows.Forms.MenuItem();
 			this.mnuNew = new System.Windows.Forms.MenuItem();
 			this.menuItem7 = new System.Windows.Forms.MenuItem();
@@ -1613,12 +1634,19 @@ namespace SelraRio.MobileRegistryEditor
 			// 
 			this.menuFile.Index = 0;
 			this.menuFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																					 this.mnuImport,
 																					 this.mnuExit});
 			this.menuFile.Text = "&File";
 			// 
+			// mnuImport
+			// 
+			this.mnuImport.Index = 0;
+			this.mnuImport.Text = "&Import...";
+			this.mnuImport.Click += new System.EventHandler(this.mnuImport_Click);
+			// 
 			// mnuExit
 			// 
-			this.mnuExit.Index = 0;
+			this.mnuExit.Index = 1;
 			this.mnuExit.Text = "E&xit";
 			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
