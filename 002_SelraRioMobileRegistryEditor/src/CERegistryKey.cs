@@ -528,8 +528,9 @@ namespace SelraRio.MobileRegistryEditor
 		{
 			string fullpath	=	keyPathAndName.TrimStart(new char[]{'\\'});
 			int startNdx	=	fullpath.IndexOf("\\");
-			// With no backslash after the root, IndexOf gives -1 and the whole name comes back, so
-			// "\\HKLM" gives "HKLM".
+			// With no backslash after the root there is no path below it, so "\\HKLM" gives "".
+			if(startNdx == -1)
+				return "";
 			return fullpath.Substring(startNdx+1,fullpath.Length-startNdx-1);
 		}
 

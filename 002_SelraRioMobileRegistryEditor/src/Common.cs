@@ -62,9 +62,8 @@ namespace SelraRio.MobileRegistryEditor
                     }
                     if (sb.Length > 0)
                     {
-                        // Only the comma of the final ", " is removed, so {"a","b"} becomes "a, b
-                        // " with one trailing space left.
-                        sb.Remove(sb.Length - 2, 1);
+                        // The final ", " is removed, so {"a","b"} becomes "a, b".
+                        sb.Remove(sb.Length - 2, 2);
                     }
                     return sb.ToString();
                 case ValType.Binary:

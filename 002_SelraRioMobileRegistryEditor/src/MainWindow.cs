@@ -889,7 +889,7 @@ namespace SelraRio.MobileRegistryEditor
                 GotoDialog dlg = new SelraRio.MobileRegistryEditor.Dialogs.GotoDialog();
 
                 IDataObject obj = Clipboard.GetDataObject();
-                if (obj.GetDataPresent(typeof(string)))
+                if (obj != null && obj.GetDataPresent(typeof(string)))
                 {
                     string tmp = obj.GetData(DataFormats.Text).ToString();
 
