@@ -79,8 +79,7 @@ namespace SelraRio.Windows.Forms
 		{
 			base.OnMouseMove(e);
 
-			// buttonRect is never assigned here, so it stays empty unless set elsewhere, and hover
-			// never triggers.
+			// buttonRect is placed by OnPaint.
 			if(buttonRect.Contains(e.X ,e.Y))
 			{
 				if(!isMouseOverButton)
@@ -104,6 +103,20 @@ namespace SelraRio.Windows.Forms
 				if(targetControl != null)
 					Cursor = Cursors.VSplit;
 			}
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+
+			// The button spans the splitter's width, stateButtonHeight tall, centred on its height.
+			buttonRect = new Rectangle(0, (Height - stateButtonHeight) / 2, Width, stateButtonHeight);
+			if(isMouseOverButton)
+			{
+				using(SolidBrush brush = new SolidBrush(highlightColor))
+					e.Graphics.FillRectangle(brush, buttonRect);
+			}
+			ControlPaint.DrawBorder3D(e.Graphics, buttonRect, Border3DStyle.RaisedInner);
 		}
 
 		protected override void OnClick(System.EventArgs e) 

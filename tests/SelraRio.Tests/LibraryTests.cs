@@ -1,0 +1,124 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using SelraRio.Windows.Forms;
+using Xunit;
+
+namespace SelraRio.Tests
+{
+    /// <summary>
+    /// The SelraRio.Windows.Forms controls; the subclasses hand the tests the events that the
+    /// mouse and keyboard would raise.
+    /// </summary>
+    [Collection("Device")]
+    public class LibraryTests
+    {
+        private class Splitter : SplitterEx
+        {
+            public void ClickAt(int x, int y)
+            {
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                OnClick(EventArgs.Empty);
+            }
+        }
+
+        private class ListView : ListViewEx
+        {
+            public void ClickColumn(int column) { OnColumnClick(new ColumnClickEventArgs(column)); }
+            public void Press(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); }
+        }
+
+        private class TreeView : TreeViewEx
+        {
+            public void Press(MouseButtons button, int x, int y) { OnMouseDown(new MouseEventArgs(button, 1, x, y, 0)); }
+        }
+
+        [Fact]
+        public void SplitterButtonCollapsesAndExpandsItsTarget()
+        {
+            using (Form form = new Form { ClientSize = new Size(400, 300) })
+            {
+                Panel target = new Panel { Dock = DockStyle.Left, Width = 100 };
+                Splitter splitter = new Splitter { Dock = DockStyle.Left, TargetControl = target };
+                form.Controls.Add(splitter);
+                form.Controls.Add(target);
+                form.Show();
+                splitter.Refresh();
+
+                splitter.ClickAt(4, 10);
+                Assert.True(target.Visible);
+                splitter.ClickAt(4, 150);
+                Assert.False(target.Visible);
+                Assert.True(splitter.IsCollapsed);
+                splitter.ClickAt(4, 150);
+                Assert.True(target.Visible);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ListViewSortOrderTogglesOnTheSameColumnAndCtrlASelectsAll()
+        {
+            using (ListView list = new ListView())
+            {
+                list.Items.Add("a");
+                list.Items.Add("b");
+                list.ClickColumn(0);
+                Assert.Equal(SortOrder.Ascending, list.CurrentColumnSort);
+                list.ClickColumn(0);
+                Assert.Equal(SortOrder.Descending, list.CurrentColumnSort);
+                list.ClickColumn(1);
+                Assert.Equal(SortOrder.Ascending, list.CurrentColumnSort);
+
+                list.Press(Keys.A);
+                Assert.Equal(0, list.SelectedIndices.Count);
+                list.Press(Keys.Control | Keys.A);
+                Assert.Equal(2, list.SelectedIndices.Count);
+            }
+        }
+
+        [Fact]
+        public void TreeViewRightClickSelectsTheNodeUnderThePointer()
+        {
+            using (Form form = new Form())
+            {
+                TreeView tree = new TreeView { Dock = DockStyle.Fill };
+                tree.Nodes.Add("first");
+                TreeNode second = tree.Nodes.Add("second");
+                form.Controls.Add(tree);
+                form.Show();
+                Rectangle bounds = second.Bounds;
+                tree.Press(MouseButtons.Left, bounds.X + 2, bounds.Y + 2);
+                Assert.NotSame(second, tree.SelectedNode);
+                tree.Press(MouseButtons.Right, bounds.X + 2, bounds.Y + 2);
+                Assert.Same(second, tree.SelectedNode);
+                form.Close();
+            }
+        }
+
+        private static int Compare(ComparerType type, SortOrder order, string x, string y)
+        {
+            return Math.Sign(new ListViewItemComparer(0, type, order).Compare(new ListViewItem(x), new ListViewItem(y)));
+        }
+
+        [Fact]
+        public void ComparerSortsByTypeAndDescending()
+        {
+            Assert.Equal(0, Compare(ComparerType.StringCaseInsensitive, SortOrder.Ascending, "abc", "ABC"));
+            Assert.NotEqual(0, Compare(ComparerType.StringCaseSensitive, SortOrder.Ascending, "abc", "ABC"));
+            Assert.Equal(-1, Compare(ComparerType.Integer, SortOrder.Ascending, "9", "10"));
+            Assert.Equal(1, Compare(ComparerType.Long, SortOrder.Ascending, "10000000000", "9"));
+            Assert.Equal(-1, Compare(ComparerType.Float, SortOrder.Ascending, "1.5", "2.25"));
+            Assert.Equal(-1, Compare(ComparerType.DateTime, SortOrder.Ascending, "2001-01-01", "2002-01-01"));
+            Assert.Equal(1, Compare(ComparerType.Integer, SortOrder.Descending, "9", "10"));
+            Assert.Equal(1, Compare(ComparerType.StringCaseInsensitive, SortOrder.Ascending, "", "a"));
+        }
+
+        [Fact]
+        public void CalculateColorBlendsByAlpha()
+        {
+            Assert.Equal(Color.FromArgb(255, 70, 0, 185), Common.CalculateColor(Color.FromArgb(255, 0, 0), Color.FromArgb(0, 0, 255), 70));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), Common.CalculateColor(Color.Red, Color.Blue, 255));
+        }
+    }
+}
