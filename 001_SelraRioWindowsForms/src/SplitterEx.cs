@@ -75,6 +75,14 @@ namespace SelraRio.Windows.Forms
 				base.OnMouseDown(e);
 		}
 
+		protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
+		{
+			// Mono's Splitter ends a drag on every release it captured and sets the target's width
+			// from a drag that never began; end only the drags that OnMouseDown let begin.
+			if(targetControl != null && targetControl.Visible && !isMouseOverButton)
+				base.OnMouseUp(e);
+		}
+
 		protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
 		{
 			base.OnMouseMove(e);

@@ -17,8 +17,13 @@ namespace SelraRio.Tests
         {
             public void ClickAt(int x, int y)
             {
+                MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
                 OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                OnMouseDown(press);
+                Capture = true; // as the window system captures a pressed control
                 OnClick(EventArgs.Empty);
+                OnMouseUp(press);
+                Capture = false;
             }
         }
 
@@ -43,14 +48,16 @@ namespace SelraRio.Tests
                 form.Controls.Add(splitter);
                 form.Controls.Add(target);
                 form.Show();
+                splitter.PerformLayout(); // the layout that a resized window gives it
                 splitter.Refresh();
 
-                splitter.ClickAt(4, 10);
-                Assert.True(target.Visible);
                 splitter.ClickAt(4, 150);
                 Assert.False(target.Visible);
                 Assert.True(splitter.IsCollapsed);
                 splitter.ClickAt(4, 150);
+                Assert.True(target.Visible);
+                Assert.Equal(100, target.Width);
+                splitter.ClickAt(4, 10);
                 Assert.True(target.Visible);
                 form.Close();
             }
