@@ -62,6 +62,16 @@ namespace SelraRio.Windows.Forms
 
 				long large;
 
+				// Empty cells always sort after non-empty ones, in both directions, because this
+				// runs before the swap for descending order.
+				if ( (stringx.Length == 0 || stringx == null) && stringy.Length > 0)
+					return 1;
+				else if ((stringy.Length == 0 || stringy == null) && stringx.Length > 0)
+					return -1;
+				else if ( stringx.Length == 0 && stringy.Length == 0 )
+					return 0;
+
+
                 // Descending order swaps the operands, so every branch below only has to compare
                 // ascending.
                 if (SortType == SortOrder.Descending)
@@ -73,16 +83,6 @@ namespace SelraRio.Windows.Forms
 
                 
 				
-				// Empty cells always sort after non-empty ones, in both directions, because this
-				// runs after the swap for descending order.
-				if ( (stringx.Length == 0 || stringx == null) && stringy.Length > 0)
-					return 1;
-				else if ((stringy.Length == 0 || stringy == null) && stringx.Length > 0)
-					return -1;
-				else if ( stringx.Length == 0 && stringy.Length == 0 )
-					return 0;
-
-
 				switch (ColumnType)
 				{
 					case ComparerType.Integer:

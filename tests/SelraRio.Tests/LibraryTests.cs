@@ -109,7 +109,7 @@ namespace SelraRio.Tests
         }
 
         [Fact]
-        public void ComparerSortsByTypeAndDescending()
+        public void ComparerSortsByTypeAndDescendingWithEmptyCellsLast()
         {
             Assert.Equal(0, Compare(ComparerType.StringCaseInsensitive, SortOrder.Ascending, "abc", "ABC"));
             Assert.NotEqual(0, Compare(ComparerType.StringCaseSensitive, SortOrder.Ascending, "abc", "ABC"));
@@ -118,7 +118,11 @@ namespace SelraRio.Tests
             Assert.Equal(-1, Compare(ComparerType.Float, SortOrder.Ascending, "1.5", "2.25"));
             Assert.Equal(-1, Compare(ComparerType.DateTime, SortOrder.Ascending, "2001-01-01", "2002-01-01"));
             Assert.Equal(1, Compare(ComparerType.Integer, SortOrder.Descending, "9", "10"));
+            // Empty cells go last in both orders; a row without the column counts as empty.
             Assert.Equal(1, Compare(ComparerType.StringCaseInsensitive, SortOrder.Ascending, "", "a"));
+            Assert.Equal(1, Compare(ComparerType.Integer, SortOrder.Descending, "", "5"));
+            Assert.Equal(-1, new ListViewItemComparer(1, ComparerType.Integer, SortOrder.Descending).Compare(
+                new ListViewItem(new[] { "a", "5" }), new ListViewItem("b")));
         }
 
         [Fact]
