@@ -116,6 +116,7 @@ namespace SelraRio.Tests
             EditValueDialog dialog = new EditStringDialog("\\HKEY_LOCAL_MACHINE\\Refused", ValType.String);
             Assert.Equal("Value name cannot be blank",
                 Assert.Throws<ApplicationException>(() => dialog.SaveValue("", ValType.String, "x")).Message);
+            Assert.Null(dialog.ValueData);
             Assert.Equal("Value data cannot exceed 4 KB",
                 Assert.Throws<ApplicationException>(() => dialog.SaveValue("Big", ValType.Binary, new byte[4097])).Message);
             dialog.SaveValue("Edge", ValType.Binary, new byte[4096]);
