@@ -48,12 +48,12 @@ namespace SelraRio.Tests
             string program = Path.Combine(Path.GetTempPath(), "wcescomm");
             File.WriteAllText(program + ".c", "#include <unistd.h>\nint main(void) { pause(); return 0; }\n");
             Process.Start("gcc", "-o " + program + " " + program + ".c").WaitForExit();
-            Process running = Process.Start(program);
             using (MainWindow window = new MainWindow())
             {
                 window.Show();
                 TreeView tree = Find.Control<TreeView>(window, "tvRegistry");
                 tree.SelectedNode = Find.Node(tree.Nodes[0], "HKEY_LOCAL_MACHINE");
+                Process running = Process.Start(program);
                 int connects = 0;
                 Rapi(window).RAPIConnected += () => connects++;
 
