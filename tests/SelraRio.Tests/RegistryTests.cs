@@ -91,7 +91,7 @@ namespace SelraRio.Tests
             Save(new EditStringDialog(keyName, ValType.ExpandString), "Path", "%windir%\\x");
             Save(new EditBinaryDialog(keyName, ValType.Binary), "Bytes", "01 0a ff");
             Save(new EditDWordDialog(keyName, ValType.DWord), "Number", "4,096");
-            Save(new EditMultiStringDialog(keyName, ValType.MultiString), "List", "a\r\nb");
+            Save(new EditMultiStringDialog(keyName, ValType.MultiString), "List", "a\nb");
 
             using (CERegistryKey key = CERegistryKey.GetKeyFromFullName(keyName))
             {

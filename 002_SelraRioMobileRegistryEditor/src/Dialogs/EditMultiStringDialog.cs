@@ -62,7 +62,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 
 				// Empty text saves one empty string, not an empty array.
 				if(txtValueData.Text.Length > 0)
-					valueDataStrings = Regex.Split(this.txtValueData.Text, "\r\n", RegexOptions.Singleline);
+					valueDataStrings = Regex.Split(this.txtValueData.Text, "\r?\n", RegexOptions.Singleline);
 				else
 				{
 					valueDataStrings = new String[]{""};
@@ -180,7 +180,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			{
 				// A trailing CR LF yields a trailing empty entry, which is counted here and saved
 				// on OK.
-				string[] valueDataStrings = Regex.Split(this.txtValueData.Text, "\r\n", RegexOptions.Singleline);
+				string[] valueDataStrings = Regex.Split(this.txtValueData.Text, "\r?\n", RegexOptions.Singleline);
 
 				// The count is the length of the buffer GetValueBuffer builds for valType, not a
 				// sum worked out here.
