@@ -244,26 +244,23 @@ namespace SelraRio.Windows.Forms
 													  string fromname, 
 													  byte[] message, 
 													  Int16 messagelength); 
-		/// <summary>
-		/// The pointer is passed as 32 bits, so it only fits a 32-bit process.
-		/// </summary>
 		[DllImport("netapi32.dll", CharSet = CharSet.Auto)] 
-		public static extern void NetApiBufferFree( [MarshalAs( UnmanagedType.U4)]UInt32 bufptr );
+		public static extern void NetApiBufferFree( IntPtr bufptr );
 		
 		/// <summary>
-		/// bufptr is a 32-bit value, not a pointer to receive the buffer.
+		/// bufptr receives the buffer that NetApiBufferFree releases.
 		/// </summary>
 		[DllImport("netapi32.dll", CharSet = CharSet.Auto)] 
 		public static extern uint NetServerEnum( 
 												 [MarshalAs(UnmanagedType.LPWStr)]string ServerName,  
 												 uint level, 
-												 uint bufptr,
+												 out IntPtr bufptr,
 												 uint prefMaxLen, 
 												 ref uint entriesread, 
 												 ref uint totalEntries, 
 												 uint servertype, 
 												 [MarshalAs(UnmanagedType.LPWStr)]string domain,
-												 uint resume_handle);
+												 ref uint resume_handle);
 
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		internal static extern IntPtr GetDlgItem(IntPtr handle, int controlID); 

@@ -20,7 +20,7 @@ namespace SelraRio.Windows.Forms
         /// <summary>
         /// Clearing mask for SORTED (512 | 1024): fmt &amp; NOSORT removes both sort bits.
         /// </summary>
-        NOSORT = 61951,
+        NOSORT = 63999,
         IMAGE = 2048,
         BITMAP_ON_RIGHT = 4096,
         BITMAP = 8192,

@@ -17,7 +17,7 @@ namespace SelraRio.Windows.Forms
         HDF_SORTDOWN = 512,
         HDF_SORTUP = 1024,
         HDF_SORTED = 1536,
-        HDF_NOSORT = 61951,
+        HDF_NOSORT = 63999,
         HDF_IMAGE = 2048,
         HDF_BITMAP_ON_RIGHT = 4096,
         HDF_BITMAP = 8192,

@@ -32,15 +32,12 @@ namespace SelraRio.Windows.Forms
         [
         Category("Appearance"),
         Description("Draw a border."),
-        DefaultValue(true)
+        DefaultValue(false)
         ]
 		public bool DrawBorder 
 		{
 			get 
 			{
-				// Reading this property forces a repaint, so reading it inside a paint handler
-				// repaints again.
-				Refresh();
 				return _DrawBorder;
 			}
 			set 
@@ -131,20 +128,19 @@ namespace SelraRio.Windows.Forms
 		}
 
 		/// <summary>
-		/// The gradient fills only the clip rectangle, so a partial repaint stretches the full
-		/// gradient across just the invalidated area.
+		/// The gradient spans the whole label, so a partial repaint draws the same colours as a
+		/// full one.
 		/// </summary>
 		protected override void OnPaintBackground( PaintEventArgs e )
 		{
 			Graphics g = e.Graphics;
 			
-			Rectangle	r = e.ClipRectangle;
+			Rectangle	r = ClientRectangle;
 
 			using (LinearGradientBrush br = new LinearGradientBrush(r, gradientColorOne, gradientColorTwo, lgm))
 				g.FillRectangle(br, r);
 
-			// The border is drawn on the clip rectangle too, so it follows the invalidated area
-			// rather than the control's bounds.
+			// The border follows the control's bounds too.
 			if ( _DrawBorder == true )
 				ControlPaint.DrawBorder3D(g, r, b3dstyle );
 		}

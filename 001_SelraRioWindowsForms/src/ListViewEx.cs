@@ -27,9 +27,8 @@ namespace SelraRio.Windows.Forms
 		#region Constructors
 		public ListViewEx()
 		{
-			// Version 5.1 or later is required for header sort arrows; the minor check alone means
-			// 6.0 fails it.
-			if(Environment.OSVersion.Version.Major >=5 & Environment.OSVersion.Version.Minor >=1) 
+			// Version 5.1 or later is required for header sort arrows.
+			if(Environment.OSVersion.Version >= new Version(5, 1)) 
 				isWindowsXPOrLater = true;
 			else
 				isWindowsXPOrLater = false;
@@ -62,8 +61,8 @@ namespace SelraRio.Windows.Forms
 			HeaderItem hdItem = new HeaderItem();
 			hdItem.mask = HeaderInfo.HDI_FORMAT;
 			SendMessage(columnHeader, HeaderMessage.HDM_GETITEMW, columnIndex, ref hdItem);
-			// The mask keeps only the HDF_NOSORT bit, clearing any earlier up or down arrow before
-			// a new one is set.
+			// The mask clears only the up and down arrow bits before a new one is set; the text,
+			// image and alignment bits stay.
 			hdItem.fmt = hdItem.fmt & HeaderFormat.HDF_NOSORT; //Without this, the arrow wont turn around. Also, we need to remove the previous before drawing another one.
 			if(sortOrder== SortOrder.Ascending)
 				hdItem.fmt = hdItem.fmt | HeaderFormat.HDF_SORTUP;
@@ -78,14 +77,14 @@ namespace SelraRio.Windows.Forms
 			if(showColumnSortGlyph)
 			{
 				bool settingTheSameColumn = previousColumnIndex == columnIndex;
-				// Clicking the same column again flips the order; any other column starts at
-				// Ascending.
+				// Clicking the same column again flips the order; any other column starts at the
+				// order passed in.
 				if(currentColumnSort == SortOrder.Ascending && settingTheSameColumn != false)
 					currentColumnSort = SortOrder.Descending;
 				else if(currentColumnSort == SortOrder.Descending && settingTheSameColumn !=false)
 					currentColumnSort = SortOrder.Ascending;
 				else
-					currentColumnSort = SortOrder.Ascending;
+					currentColumnSort = settingTheSameColumn ? SortOrder.Ascending : sortOrder;
 
 				// The arrow is removed from the old column first, so only one column shows an
 				// arrow.
@@ -111,9 +110,8 @@ namespace SelraRio.Windows.Forms
 
 		protected override void OnColumnClick(ColumnClickEventArgs e)
 		{
-			// The order passed in is ignored by SetColumn, which works out the next order from its
-			// own state.
-			SetColumn(e.Column, currentColumnSort);
+			// A new column starts at Ascending; SetColumn flips the order on the same column.
+			SetColumn(e.Column, SortOrder.Ascending);
 			base.OnColumnClick (e);
 		}
 		#endregion

@@ -90,9 +90,7 @@ namespace SelraRio.Windows.Forms
 
 						try
 						{
-							// The subtraction can overflow, e.g. 2147483647 minus -1 wraps to a
-							// negative number and gives the wrong sign.
-							int largeInt = Int32.Parse(stringx, AllowedNumberStyles) - Int32.Parse(stringy, AllowedNumberStyles);
+							int largeInt = Int32.Parse(stringx, AllowedNumberStyles).CompareTo(Int32.Parse(stringy, AllowedNumberStyles));
 							
 							if ( largeInt > 0 )
 								return 1;
@@ -104,9 +102,9 @@ namespace SelraRio.Windows.Forms
 						catch ( Exception exc )
 						{
 							Debug.WriteLine("CompareType.Ingteger Exception: " + exc.Message);
-							// A parse failure returns -1 for both orderings, so it is not a
-							// consistent ordering.
-							returnValue = -1;
+							// A cell that is not a number compares as text, so the ordering stays
+							// consistent in both directions.
+							returnValue = String.Compare(stringx, stringy, true);
 						}
 					break;
 
@@ -114,9 +112,7 @@ namespace SelraRio.Windows.Forms
 
 						try
 						{
-							// Long subtraction can overflow in the same way at the extremes of
-							// Int64.
-							large = Int64.Parse(stringx, AllowedNumberStyles) - Int64.Parse(stringy, AllowedNumberStyles);
+							large = Int64.Parse(stringx, AllowedNumberStyles).CompareTo(Int64.Parse(stringy, AllowedNumberStyles));
              
 							if ( large > 0 )
 								return 1;
@@ -128,7 +124,7 @@ namespace SelraRio.Windows.Forms
 						catch ( Exception exc )
 						{
 							Debug.WriteLine("CompareType.Long Exception: " + exc.Message);
-							returnValue = -1;
+							returnValue = String.Compare(stringx, stringy, true);
 						}
 					break;
 
@@ -148,7 +144,7 @@ namespace SelraRio.Windows.Forms
 						}
 						catch
 						{
-							returnValue = -1;
+							returnValue = String.Compare(stringx, stringy, true);
 						}
 						break;
 
@@ -178,7 +174,7 @@ namespace SelraRio.Windows.Forms
 						}
 						catch
 						{
-							returnValue = -1;
+							returnValue = String.Compare(stringx, stringy, true);
 						}
 						break;
 					case ComparerType.StringCaseInsensitive:

@@ -12,7 +12,7 @@ namespace SelraRio.Windows.Forms
         internal int dwDrawStage;
         internal IntPtr hdc;
         internal Rect rc;
-        internal int dwItemSpec;
+        internal IntPtr dwItemSpec;
         internal int uItemState;
         internal IntPtr lItemlParam;
     }

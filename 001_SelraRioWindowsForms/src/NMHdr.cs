@@ -10,7 +10,7 @@ namespace SelraRio.Windows.Forms
     internal struct NMHdr
     {
         internal IntPtr hwndFrom;
-        internal int idFrom;
+        internal IntPtr idFrom;
         internal int code;
     }
 }

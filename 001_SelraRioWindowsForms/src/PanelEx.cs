@@ -43,8 +43,6 @@ namespace SelraRio.Windows.Forms
 		{
 			get 
 			{
-				// Reading DrawBorder forces a repaint, as in LabelEx.
-				Refresh();
 				return _DrawBorder;
 			}
 			set 

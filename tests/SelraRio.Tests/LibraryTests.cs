@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using SelraRio.Windows.Forms;
 using Xunit;
@@ -36,6 +38,11 @@ namespace SelraRio.Tests
         private class TreeView : TreeViewEx
         {
             public void Press(MouseButtons button, int x, int y) { OnMouseDown(new MouseEventArgs(button, 1, x, y, 0)); }
+        }
+
+        private class Label : LabelEx
+        {
+            public void PaintBackground(Graphics graphics, Rectangle clip) { OnPaintBackground(new PaintEventArgs(graphics, clip)); }
         }
 
         [Fact]
@@ -82,6 +89,10 @@ namespace SelraRio.Tests
                 list.Press(Keys.Control | Keys.A);
                 Assert.Equal(2, list.SelectedIndices.Count);
             }
+            // Clearing the old arrow keeps the header's text and image.
+            HeaderFormat shown = HeaderFormat.HDF_STRING | HeaderFormat.HDF_IMAGE;
+            Assert.Equal(shown, (shown | HeaderFormat.HDF_SORTUP) & HeaderFormat.HDF_NOSORT);
+            Assert.Equal(HDF.STRING | HDF.IMAGE, (HDF.STRING | HDF.IMAGE | HDF.SORTDOWN) & HDF.NOSORT);
         }
 
         [Fact]
@@ -123,6 +134,28 @@ namespace SelraRio.Tests
             Assert.Equal(1, Compare(ComparerType.Integer, SortOrder.Descending, "", "5"));
             Assert.Equal(-1, new ListViewItemComparer(1, ComparerType.Integer, SortOrder.Descending).Compare(
                 new ListViewItem(new[] { "a", "5" }), new ListViewItem("b")));
+            // A cell that does not parse still orders the same way in both directions.
+            Assert.Equal(-Compare(ComparerType.Integer, SortOrder.Descending, "n/a", "5"), Compare(ComparerType.Integer, SortOrder.Ascending, "n/a", "5"));
+            Assert.Equal(0, Compare(ComparerType.DateTime, SortOrder.Ascending, "never", "never"));
+        }
+
+        [Fact]
+        public void LabelExPaintsOneGradientOverTheLabelAndKeepsASetBorder()
+        {
+            using (Label label = new Label { Size = new Size(100, 20), GradientMode = LinearGradientMode.Horizontal })
+            using (Bitmap bitmap = new Bitmap(100, 20))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                // Repainting the right half gives it the colours that a full paint gives it.
+                label.PaintBackground(graphics, label.ClientRectangle);
+                Color painted = bitmap.GetPixel(52, 10);
+                label.PaintBackground(graphics, new Rectangle(50, 0, 50, 20));
+                Assert.Equal(painted, bitmap.GetPixel(52, 10));
+                label.PaintBackground(graphics, Rectangle.Empty);
+
+                label.DrawBorder = true;
+                Assert.True(TypeDescriptor.GetProperties(label)["DrawBorder"].ShouldSerializeValue(label));
+            }
         }
 
         [Fact]
