@@ -104,9 +104,7 @@ namespace SelraRio.MobileRegistryEditor
 				throw new ObjectDisposedException("The registry key is closed.");
 			
 			char[] KeyNameBuff	= new char[256];
-			// The class-name buffer length passed in is the length of the full name, not the
-			// 256-character buffer, so a class name longer than the full name will not fit.
-			int NameBuffSize	= this.fullName.Length;
+			int NameBuffSize	= KeyNameBuff.Length;
 			int subCount;
 			int maxSubLength;
 			int classLength;
@@ -210,11 +208,10 @@ namespace SelraRio.MobileRegistryEditor
 			// null name on a closed key reports the null.
 			int status	= NativeMethods.RegDeleteKey(this.handle, subKey);
 
-			// With throwOnMissingSubKey false, every failing status is ignored, not only a missing
-			// key.
+			// With throwOnMissingSubKey false, only a missing key (status 2) is ignored.
 			if(status != 0 )
 			{
-				if(throwOnMissingSubKey)
+				if(throwOnMissingSubKey || status != 2)
 					throw new Win32Exception(status);
 			}
 
@@ -232,10 +229,12 @@ namespace SelraRio.MobileRegistryEditor
 
 			int	status				= NativeMethods.RegEnumKeyEx(this.handle, ndx , keyNameBuffer, ref keyNameBufferSize, 0,null,0,0);
 			int	times				= 0;
-			// The loop stops only on ERROR_NO_MORE_ITEMS, so any other failing status adds the
-			// buffer contents as a name and moves on to the next index.
+			// The loop ends on ERROR_NO_MORE_ITEMS; any other failing status, such as a lost
+			// connection, throws.
 			while(status!=NativeMethods.ERROR_NO_MORE_ITEMS)
 			{
+				if(status != 0)
+					throw new Win32Exception(status);
 				subKeys.Add(new string(keyNameBuffer,0,keyNameBufferSize));
 				ndx++;
 				// The size is reset before each call because the call overwrites it with the
@@ -442,6 +441,8 @@ namespace SelraRio.MobileRegistryEditor
 
 			while(status!=NativeMethods.ERROR_NO_MORE_ITEMS)
 			{
+				if(status != 0)
+					throw new Win32Exception(status);
 				string item	= (new String(valueNameBuffer,0,(int)valueNameBufferSize)).TrimEnd(new char[]{'\0'});
 				valueNames.Add(item);
 				ndx++;
@@ -556,8 +557,7 @@ namespace SelraRio.MobileRegistryEditor
 		public static bool IsBaseKey(string fullName)
 		{
 			fullName	= fullName.Trim(new char[]{'\\'});
-			// Short forms such as HKLM count as base keys here, but GetBaseKey knows only the long
-			// names and returns null for them.
+			// Short forms such as HKLM count as base keys too, and GetBaseKey resolves them.
 			if(String.Compare("HKEY_CLASSES_ROOT",fullName,true) == 0 || (String.Compare("HKCR",fullName,true) == 0))
 				return true;
 			if(String.Compare("HKEY_CURRENT_USER",fullName,true) == 0 || (String.Compare("HKCU",fullName,true) == 0))
@@ -581,13 +581,13 @@ namespace SelraRio.MobileRegistryEditor
 			if(ndx!=-1)
 				fullName = fullName.Substring(0,ndx);
 
-			if(String.Compare("HKEY_CLASSES_ROOT",fullName,true) == 0)
+			if(String.Compare("HKEY_CLASSES_ROOT",fullName,true) == 0 || (String.Compare("HKCR",fullName,true) == 0))
 				return CERegistry.ClassesRoot;
-			if(String.Compare("HKEY_CURRENT_USER",fullName,true) == 0)
+			if(String.Compare("HKEY_CURRENT_USER",fullName,true) == 0 || (String.Compare("HKCU",fullName,true) == 0))
 				return CERegistry.CurrentUser;
-			if(String.Compare("HKEY_LOCAL_MACHINE",fullName,true) == 0)
+			if(String.Compare("HKEY_LOCAL_MACHINE",fullName,true) == 0 || (String.Compare("HKLM",fullName,true) == 0))
 				return CERegistry.LocalMachine;
-			if(String.Compare("HKEY_USERS",fullName,true) == 0)
+			if(String.Compare("HKEY_USERS",fullName,true) == 0 || (String.Compare("HKUSR",fullName,true) == 0))
 				return CERegistry.Users;
 			// Any other root name returns null rather than throwing.
 			return null;

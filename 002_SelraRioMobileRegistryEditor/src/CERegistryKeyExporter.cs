@@ -257,8 +257,8 @@ namespace SelraRio.MobileRegistryEditor
         }
 
         /// <summary>
-        /// Formats one value as a .reg line. Names and string data are written without escaping
-        /// quotes or backslashes.
+        /// Formats one value as a .reg line. Backslashes and quotes in string data are escaped;
+        /// names are written as they are.
         /// </summary>
         private void ExportValue(CERegistryValue val)
         {
@@ -267,35 +267,37 @@ namespace SelraRio.MobileRegistryEditor
             switch (valType)
             {
                 case ValType.String:
+                    string data = val.Data.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"");
                     // A String value whose name is literally "Default" is written as the default
                     // value "@".
                     if (val.Name == "Default")
-                        line = string.Format("@=\"{0}\"", val.Data.ToString());
+                        line = string.Format("@=\"{0}\"", data);
                     else
-                        line = string.Format("\"{0}\"=\"{1}\"", val.Name, val.Data.ToString());
+                        line = string.Format("\"{0}\"=\"{1}\"", val.Name, data);
                     this.writer.WriteLine(line);
                     break;
                 case ValType.ExpandString:
                     StringBuilder sb = new StringBuilder();
-                    for (int i = 0; i < val.DataBuffer.Length; i++)
+                    // The UTF-16 data is written in the ANSI code page as REGEDIT4 has it, one
+                    // byte per character and one 00 per terminator, so "A" and its terminator
+                    // "41,00,00,00" become "41,00".
+                    byte[] ansiData = Encoding.Default.GetBytes(Encoding.Unicode.GetString(val.DataBuffer));
+                    for (int i = 0; i < ansiData.Length; i++)
                     {
-                        sb.AppendFormat("{0:x2},", val.DataBuffer[i]);
+                        sb.AppendFormat("{0:x2},", ansiData[i]);
                     }
-                    // Each byte is written as two hex digits followed by a comma, and every ",00,"
-                    // is then collapsed to ",". The UTF-16 byte pairs "41,00,42,00," therefore
-                    // become "41,42,". Replace does not rescan its own output, so some zero bytes
-                    // can survive where zeros run together.
-                    string s = string.Format("\"{0}\"=hex(2):{1}", val.Name, sb.Replace(",00,", ",").ToString().TrimEnd(','));
+                    string s = string.Format("\"{0}\"=hex(2):{1}", val.Name, sb.ToString().TrimEnd(','));
                     this.writer.WriteLine(s);
                     break;
                 case ValType.MultiString:
                     sb = new StringBuilder();
-                    for (int i = 0; i < val.DataBuffer.Length; i++)
+                    ansiData = Encoding.Default.GetBytes(Encoding.Unicode.GetString(val.DataBuffer));
+                    for (int i = 0; i < ansiData.Length; i++)
                     {
-                        sb.AppendFormat("{0:x2},", val.DataBuffer[i]);
+                        sb.AppendFormat("{0:x2},", ansiData[i]);
                     }
                         s = string.Format("\"{0}\"=hex(7):{1}",
-                            val.Name, sb.Replace(",00,", ",").ToString().TrimEnd(','));
+                            val.Name, sb.ToString().TrimEnd(','));
                     this.writer.WriteLine(s);
                     break;
                 case ValType.Binary:

@@ -20,14 +20,17 @@ namespace SelraRio.MobileRegistryEditor
         [DllImport("Shell32.dll", EntryPoint = "SHGetFileInfo")]
         public static extern int SHGetFileInfo(string path, uint fileAttributes, out SHFILEINFO psfi,uint fileInfo, uint flags);
 
+        [DllImport("User32.dll")]
+        public static extern bool DestroyIcon(IntPtr handle);
+
         const uint SHGFI_SYSICONINDEX = 0x000004000;    // get system icon index
         const uint SHGFI_ICON = 0x000000100;            // get icon
         const uint SHGFI_LARGEICON = 0x000000000;       // get large icon
         const uint SHGFI_SMALLICON = 0x000000001;       // get small icon
         
         /// <summary>
-        /// Returns an icon that wraps the shell handle. Icon.FromHandle does not take ownership, so
-        /// the handle is not destroyed when the Icon is disposed.
+        /// Returns a copy of the shell's icon. Icon.FromHandle does not take ownership, so the
+        /// shell's handle is destroyed here once it is copied.
         /// </summary>
         public static Icon GetIcon(string path,IconSize iconSize)
         {
@@ -38,7 +41,8 @@ namespace SelraRio.MobileRegistryEditor
             uint size = (uint)Marshal.SizeOf(typeof(SHFILEINFO));            
             Common.SHGetFileInfo(path, 0, out sfi, size, attr);
             IntPtr iconHandle = sfi.hIcon;            
-            Icon icon = Icon.FromHandle(iconHandle);
+            Icon icon = (Icon)Icon.FromHandle(iconHandle).Clone();
+            DestroyIcon(iconHandle);
             return icon;
         }
         /// <summary>

@@ -375,6 +375,7 @@ namespace SelraRio.MobileRegistryEditor
                         if (e.Label != null && e.Label.Length == 0)
                         {
                             e.CancelEdit = true;
+                            e.Node.Remove();
                         }
                         else
                         {
@@ -614,12 +615,20 @@ namespace SelraRio.MobileRegistryEditor
                 {
                     // A rename is done as a delete followed by a write under the new name, with no
                     // confirmation prompt. If the delete fails, the edit is cancelled and the old
-                    // name is kept.
+                    // name is kept; if the write fails, the old value is written back.
                     if (DeleteValues(false) == true)
                     {
                         using (CERegistryKey key = CERegistryKey.GetKeyFromFullName(nodeInfo.KeyInfo.FullName))
                         {
-                            key.SetValue(newValueName, value.Type, value.Data);
+                            try
+                            {
+                                key.SetValue(newValueName, value.Type, value.Data);
+                            }
+                            catch
+                            {
+                                key.SetValue(value.Name, value.Type, value.Data);
+                                throw;
+                            }
                             CERegistryValue newValue = new CERegistryValue(value.KeyPath, newValueName, value.Type, value.Data, value.DataBuffer);
 
                             //change the collection value name
@@ -917,7 +926,7 @@ namespace SelraRio.MobileRegistryEditor
                     if (CERegistryKey.IsBaseKey(rootKeyName))
                     {
                         this.tcRegsitry.SelectedIndex = 0;
-                        TreeNode rootNode = GetNodeByName(this.tvRegistry.Nodes[0], rootKeyName);
+                        TreeNode rootNode = GetNodeByName(this.tvRegistry.Nodes[0], CERegistryKey.GetBaseKey(rootKeyName).Name);
                         this.tvRegistry.SelectedNode = rootNode;
                         rootNode.Expand();
 
@@ -1054,7 +1063,8 @@ namespace SelraRio.MobileRegistryEditor
         private bool DeleteKey()
         {
             NodeInfo nodeInfo = GetCurrentNodeInfo();
-            if (nodeInfo == null)
+            // Hive roots cannot be deleted, as the context menu's disabled Delete shows.
+            if (nodeInfo == null || CERegistryKey.IsBaseKey(nodeInfo.KeyInfo.FullName))
                 return false;
 
             DialogResult result = MessageBox.Show(this, "Are you sure you want to delete this key and all of its subkeys?",
@@ -1143,9 +1153,8 @@ namespace SelraRio.MobileRegistryEditor
                         CERegistryValue value = lvi.Tag as CERegistryValue;
                         if (value != null)
                         {
-                            CERegistryKey key = CERegistryKey.GetKeyFromFullName(value.KeyPath);
-                            key.DeleteValue(value.Name);
-                            key.Close();
+                            using (CERegistryKey key = CERegistryKey.GetKeyFromFullName(value.KeyPath))
+                                key.DeleteValue(value.Name);
                         }
                     }
 
@@ -1491,7 +1500,7 @@ namespace SelraRio.MobileRegistryEditor
             // backslashes, brackets, spaces, slashes and '>' are trimmed, and any '>' or '/'
             // inside the name becomes a backslash. For example, "HKLM>Software/Foo" becomes
             // HKLM\Software\Foo.
-            string trimmedFullName = Regex.Replace(fullName, @"^\s*\r\n*\s*|\s*\r\n*\s*$", "", RegexOptions.Singleline);
+            string trimmedFullName = Regex.Replace(fullName, @"^\s*\r?\n*\s*|\s*\r?\n*\s*$", "", RegexOptions.Singleline);
 
             fullName = trimmedFullName.Trim('\\', '[', ']', ' ', '/', '>');
             fullName = Regex.Replace(fullName, @">|/", @"\");

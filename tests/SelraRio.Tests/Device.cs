@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -42,6 +43,27 @@ namespace SelraRio.Tests
         public static MenuItem Item(Menu menu, string text)
         {
             return menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text);
+        }
+
+        /// <summary>
+        /// Runs action and closes each message box that it shows; returns their titles.
+        /// </summary>
+        public static List<string> MessageBoxesOf(Action action)
+        {
+            List<string> titles = new List<string>();
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                if (box == null)
+                    return;
+                titles.Add(box.Text);
+                box.Close();
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+            return titles;
         }
     }
 }

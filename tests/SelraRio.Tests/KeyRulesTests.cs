@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Text;
 using SelraRio.MobileRegistryEditor;
 using Xunit;
@@ -88,6 +89,12 @@ namespace SelraRio.Tests
             // Hive roots are never closed.
             CERegistry.LocalMachine.Close();
             Assert.Equal("HKEY_LOCAL_MACHINE", CERegistry.LocalMachine.GetKeyInfo().Name);
+
+            // A handle that the device no longer knows, as after a lost connection, fails the listing.
+            CERegistryKey lost = CERegistry.LocalMachine.OpenSubKey("Guarded");
+            NativeMethods.RegCloseKey(lost.Handle);
+            Assert.Equal(6, Assert.Throws<Win32Exception>(() => lost.GetSubKeyNames()).NativeErrorCode);
+            Assert.Equal(6, Assert.Throws<Win32Exception>(() => lost.GetValueNames()).NativeErrorCode);
         }
 
         [Fact]
@@ -102,7 +109,8 @@ namespace SelraRio.Tests
 
             Assert.Same(CERegistry.LocalMachine, CERegistryKey.GetBaseKey("\\HKEY_LOCAL_MACHINE\\A\\B"));
             Assert.Same(CERegistry.ClassesRoot, CERegistryKey.GetBaseKey("hkey_classes_root"));
-            Assert.Null(CERegistryKey.GetBaseKey("HKLM\\A"));
+            Assert.Same(CERegistry.LocalMachine, CERegistryKey.GetBaseKey("HKLM\\A"));
+            Assert.Same(CERegistry.Users, CERegistryKey.GetKeyFromFullName("HKUSR"));
             Assert.Throws<ArgumentNullException>(() => CERegistryKey.GetBaseKey(null));
 
             Assert.Same(CERegistry.CurrentUser, CERegistryKey.GetKeyFromFullName("\\HKEY_CURRENT_USER\\"));
@@ -116,6 +124,8 @@ namespace SelraRio.Tests
                 key.DeleteValue("Gone");
                 Assert.Empty(key.GetValueNames());
             }
+            using (CERegistryKey key = CERegistryKey.GetKeyFromFullName("HKCU\\Full\\Name"))
+                Assert.Equal("\\HKEY_CURRENT_USER\\Full\\Name", key.FullName);
         }
     }
 }

@@ -4,7 +4,10 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using SelraRio.MobileRegistryEditor;
+using SelraRio.MobileRegistryEditor.Dialogs;
 using Xunit;
 
 namespace SelraRio.Tests
@@ -115,6 +118,31 @@ namespace SelraRio.Tests
             exporter.FoundRegistryKey += (sender, info) => { found.Add(info.Name); exporter.Cancel(); };
             Assert.Equal(new[] { "REGEDIT4", "", "[HKEY_LOCAL_MACHINE\\Failing]", "" }, Export(exporter, file));
             Assert.Equal(new[] { "Failing" }, found);
+
+            // The dialog shows a value's error, or the last write's that ends the export, on its own
+            // thread as Windows demands, and closes.
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                foreach (string keyName in new[] { "\\HKEY_LOCAL_MACHINE\\Failing", "\\HKEY_LOCAL_MACHINE\\Failing\\Sub" })
+                    using (ExportDialog dialog = new ExportDialog(keyName, "/dev/full", new AppSettings()))
+                    {
+                        Assert.Equal(new[] { "Error while exporting key." }, Find.MessageBoxesOf(() =>
+                        {
+                            dialog.Show();
+                            for (int i = 0; i < 100 && dialog.Visible; i++)
+                            {
+                                Application.DoEvents();
+                                Thread.Sleep(20);
+                            }
+                        }));
+                        Assert.False(dialog.Visible);
+                    }
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+            }
         }
     }
 }

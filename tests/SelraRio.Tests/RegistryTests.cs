@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using SelraRio.MobileRegistryEditor;
@@ -104,6 +105,11 @@ namespace SelraRio.Tests
             }
         }
 
+        private static string Ansi(string text)
+        {
+            return string.Join(",", Encoding.Default.GetBytes(text).Select(b => b.ToString("x2")));
+        }
+
         private static string[] Row(CERegistryValue value)
         {
             return Common.CreateListViewItem(value).SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
@@ -144,9 +150,22 @@ namespace SelraRio.Tests
                 Assert.Equal("default", key.GetValue(null).Data);
                 Assert.Equal(new[] { "Old", "Default" }, key.GetValueNames());
 
-                // Rename is a delete under the old name and a write under the new one.
-                key.DeleteValue("Old");
-                key.SetValue("New", ValType.String, "after");
+                // Rename through the window; a name that the device refuses keeps the old value.
+                using (MainWindow window = new MainWindow())
+                {
+                    window.Show();
+                    TreeView tree = Find.Control<TreeView>(window, "tvRegistry");
+                    TreeNode hive = Find.Node(tree.Nodes[0], "HKEY_LOCAL_MACHINE");
+                    hive.Expand();
+                    tree.SelectedNode = Find.Node(hive, "Edit");
+                    ListView values = Find.Control<ListView>(window, "lvexValues");
+                    ListViewItem item = values.Items.Cast<ListViewItem>().Single(i => i.Text == "Old");
+                    item.Selected = true;
+                    Assert.Equal(new[] { "Error renaming value" }, Find.MessageBoxesOf(() => Rename(values, item.Index, new string('n', 256))));
+                    Assert.Equal("after", key.GetValue("Old").Data);
+                    Rename(values, item.Index, "New");
+                    window.Close();
+                }
                 Assert.Equal(new[] { "Default", "New" }, key.GetValueNames());
                 Assert.Null(key.GetValue("Old").Data);
 
@@ -154,6 +173,12 @@ namespace SelraRio.Tests
                 Assert.Equal(2, Assert.Throws<Win32Exception>(() => key.DeleteValue("New")).NativeErrorCode);
                 Assert.Equal(new[] { "Default" }, key.GetValueNames());
             }
+        }
+
+        private static void Rename(ListView values, int index, string label)
+        {
+            typeof(ListView).GetMethod("OnAfterLabelEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(values, new object[] { new LabelEditEventArgs(index, label) });
         }
 
         [Fact]
@@ -208,6 +233,9 @@ namespace SelraRio.Tests
                 key.SetValue("Flags", ValType.DWord, 255u);
                 key.SetValue("Raw", ValType.Binary, new byte[] { 1, 0xab });
                 key.SetValue(null, ValType.String, "main");
+                key.SetValue("Path", ValType.String, "C:\\dir \"x\"");
+                key.SetValue("Wide", ValType.ExpandString, "\u0100");
+                key.SetValue("Wides", ValType.MultiString, new[] { "\u0100", "" });
             }
             string file = Path.GetTempFileName();
             new CERegistryKeyExporter("\\HKEY_LOCAL_MACHINE\\Export", file, null).Export();
@@ -219,7 +247,11 @@ namespace SelraRio.Tests
                 "@=\"main\"",
                 "\"Flags\"=dword:000000ff",
                 "\"Name\"=\"value\"",
+                "\"Path\"=\"C:\\\\dir \\\"x\\\"\"",
                 "\"Raw\"=hex:01,ab",
+                // String data is written in the ANSI code page, a 00 for each terminator.
+                "\"Wide\"=hex(2):" + Ansi("\u0100\0"),
+                "\"Wides\"=hex(7):" + Ansi("\u0100\0\0\0"),
                 ""
             }, File.ReadAllLines(file, Encoding.Unicode));
             File.Delete(file);

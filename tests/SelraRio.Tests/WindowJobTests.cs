@@ -57,7 +57,16 @@ namespace SelraRio.Tests
                 int connects = 0;
                 Rapi(window).RAPIConnected += () => connects++;
 
-                Find.Item(Find.Item(window.Menu, "Tools"), "&Restart ActiveSync").PerformClick();
+                // The restart thread reaches the dialog only through its own thread.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    Find.Item(Find.Item(window.Menu, "Tools"), "&Restart ActiveSync").PerformClick();
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
                 Assert.True(running.WaitForExit(5000));
                 Process restarted = Process.GetProcessesByName("wcescomm").Single(p => p.Id != running.Id);
                 restarted.Kill();

@@ -39,6 +39,8 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 				timer					= new Timer();
 				timer.Interval			= 1000;
 				timer.Tick				+= new EventHandler(timer_Tick);
+				// The timer stops with the dialog, however it closes.
+				this.Closed				+= (sender, e) => timer.Dispose();
 
 			}
 			catch(Exception e)

@@ -98,9 +98,18 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 			}
 		}
 
+		/// <summary>
+		/// Runs on the exporter's thread: an error that ends the export is reported like the
+		/// others, and the dialog is closed on its own thread.
+		/// </summary>
 		private void ExportCallBack( IAsyncResult ar ) {
-			exporter.EndExport( ar );
-			Close();
+			try {
+				exporter.EndExport( ar );
+			}
+			catch( Exception ex ) {
+				exporter_ExportErrorOccurred( exporter, new SelraRio.MobileRegistryEditor.ExportErrorEventArgs( null, null, ex ) );
+			}
+			BeginInvoke( new MethodInvoker( Close ) );
 		}
 
 		private void btnCancel_Click(object sender, System.EventArgs e) {
@@ -145,10 +154,10 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 				errorString = e.Exception.Message;
 			}
 
-			MessageBox.Show( this, "Error: " + errorString, "Error while exporting key.", MessageBoxButtons.OK );
-			// Cancelling stops the export after the first error.
+			// The message is shown on the dialog's thread. Cancelling stops the export after the
+			// first error, and ExportCallBack then closes the dialog.
+			Invoke( new MethodInvoker( () => MessageBox.Show( this, "Error: " + errorString, "Error while exporting key.", MessageBoxButtons.OK ) ) );
 			exporter.Cancel();
-			Close();
 		}
 
 		/// <summary>

@@ -44,6 +44,8 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 				timer = new System.Windows.Forms.Timer();
 				timer.Interval = 1000;
 				timer.Tick += new EventHandler(timer_Tick);
+				// The timer stops with the dialog, however it closes.
+				this.Closed += (sender, e) => timer.Dispose();
 			}
 			catch (Exception e)
 			{
@@ -95,15 +97,16 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			{
 				// This runs in finally, so even after a failure there is a pause of four 350 ms
 				// sleeps (1.4 s), and the bar is filled on the last pass before the OK result.
+				// This thread is not the dialog's, so both are set through Invoke.
 				for(index = 0; index < 4; index++)
 				{
 					Thread.Sleep(350);
 					if(index == 3)
 					{
-						progressBar1.Value = progressBar1.Maximum;
+						Invoke(new MethodInvoker(() => progressBar1.Value = progressBar1.Maximum));
 					}
 				}
-				DialogResult = DialogResult.OK;
+				Invoke(new MethodInvoker(() => DialogResult = DialogResult.OK));
 			}
 		}
 
