@@ -97,16 +97,18 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			{
 				// This runs in finally, so even after a failure there is a pause of four 350 ms
 				// sleeps (1.4 s), and the bar is filled on the last pass before the OK result.
-				// This thread is not the dialog's, so both are set through Invoke.
+				// This thread is not the dialog's, so both are set on the dialog's thread; a dialog
+				// closed with Cancel has no window left, and nothing is set.
 				for(index = 0; index < 4; index++)
 				{
 					Thread.Sleep(350);
-					if(index == 3)
+					if(index == 3 && IsHandleCreated)
 					{
-						Invoke(new MethodInvoker(() => progressBar1.Value = progressBar1.Maximum));
+						BeginInvoke(new MethodInvoker(() => progressBar1.Value = progressBar1.Maximum));
 					}
 				}
-				Invoke(new MethodInvoker(() => DialogResult = DialogResult.OK));
+				if(IsHandleCreated)
+					BeginInvoke(new MethodInvoker(() => DialogResult = DialogResult.OK));
 			}
 		}
 
