@@ -97,8 +97,8 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			{
 				// This runs in finally, so even after a failure there is a pause of four 350 ms
 				// sleeps (1.4 s), and the bar is filled on the last pass before the OK result.
-				// This thread is not the dialog's, so both are set on the dialog's thread; a dialog
-				// closed with Cancel has no window left, and nothing is set.
+				// This thread is not the dialog's, so both are set on the dialog's thread. A dialog
+				// already closed with Cancel can have no window left, and then nothing is set.
 				for(index = 0; index < 4; index++)
 				{
 					Thread.Sleep(350);
