@@ -46,6 +46,19 @@ namespace SelraRio.Tests
         }
 
         /// <summary>
+        /// Shows dialog and runs its messages until it closes, two seconds at most.
+        /// </summary>
+        public static void ShownUntilClosed(Form dialog)
+        {
+            dialog.Show();
+            for (int i = 0; i < 100 && dialog.Visible; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
         /// Runs action and closes each message box that it shows; returns their titles.
         /// </summary>
         public static List<string> MessageBoxesOf(Action action)

@@ -81,14 +81,7 @@ namespace SelraRio.Tests
 
             string file = Path.GetTempFileName();
             using (ExportDialog dialog = new ExportDialog("HKEY_CLASSES_ROOT", file, new AppSettings()))
-            {
-                dialog.Show();
-                for (int i = 0; i < 100 && dialog.Visible; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
-            }
+                Find.ShownUntilClosed(dialog);
             string[] lines = File.ReadAllLines(file);
             Assert.Contains("[HKEY_CLASSES_ROOT]", lines);
             Assert.Contains("\"OnRoot\"=\"here\"", lines);

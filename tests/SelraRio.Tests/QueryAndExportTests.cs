@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using SelraRio.MobileRegistryEditor;
 using SelraRio.MobileRegistryEditor.Dialogs;
@@ -127,15 +126,7 @@ namespace SelraRio.Tests
                 foreach (string keyName in new[] { "\\HKEY_LOCAL_MACHINE\\Failing", "\\HKEY_LOCAL_MACHINE\\Failing\\Sub" })
                     using (ExportDialog dialog = new ExportDialog(keyName, "/dev/full", new AppSettings()))
                     {
-                        Assert.Equal(new[] { "Error while exporting key." }, Find.MessageBoxesOf(() =>
-                        {
-                            dialog.Show();
-                            for (int i = 0; i < 100 && dialog.Visible; i++)
-                            {
-                                Application.DoEvents();
-                                Thread.Sleep(20);
-                            }
-                        }));
+                        Assert.Equal(new[] { "Error while exporting key." }, Find.MessageBoxesOf(() => Find.ShownUntilClosed(dialog)));
                         Assert.False(dialog.Visible);
                     }
             }
