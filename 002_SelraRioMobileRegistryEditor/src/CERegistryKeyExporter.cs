@@ -162,11 +162,17 @@ namespace SelraRio.MobileRegistryEditor
             finally
             {
                 // The writer runs in finally so that a partial file is still flushed and the
-                // handle released after an error or a cancel.
+                // handle released after an error or a cancel, and after a flush that fails.
                 if (this.writer != null)
                 {
-                    this.writer.Flush();
-                    this.writer.Close();
+                    try
+                    {
+                        this.writer.Flush();
+                    }
+                    finally
+                    {
+                        this.writer.Close();
+                    }
                 }
             }
         }

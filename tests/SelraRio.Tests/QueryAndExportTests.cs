@@ -110,6 +110,8 @@ namespace SelraRio.Tests
             Assert.Equal("\\HKEY_LOCAL_MACHINE\\Failing", errors[0].RegistryKey.FullName);
             Assert.Equal("Large", errors[0].RegsitryValue.Name);
             Assert.IsType<IOException>(errors[0].Exception);
+            // The failed export has let the file go.
+            File.OpenWrite("/dev/full").Close();
 
             string file = Path.GetTempFileName();
             List<string> found = new List<string>();
@@ -118,15 +120,15 @@ namespace SelraRio.Tests
             Assert.Equal(new[] { "REGEDIT4", "", "[HKEY_LOCAL_MACHINE\\Failing]", "" }, Export(exporter, file));
             Assert.Equal(new[] { "Failing" }, found);
 
-            // The dialog shows a value's error, or the last write's that ends the export, on its own
-            // thread as Windows demands, and closes.
+            // The dialog shows a value's error, then the last write's that ends the export, or that
+            // one alone, on its own thread as Windows demands, and closes.
             Control.CheckForIllegalCrossThreadCalls = true;
             try
             {
                 foreach (string keyName in new[] { "\\HKEY_LOCAL_MACHINE\\Failing", "\\HKEY_LOCAL_MACHINE\\Failing\\Sub" })
                     using (ExportDialog dialog = new ExportDialog(keyName, "/dev/full", new AppSettings()))
                     {
-                        Assert.Equal(new[] { "Error while exporting key." }, Find.MessageBoxesOf(() => Find.ShownUntilClosed(dialog)));
+                        Assert.Equal(Enumerable.Repeat("Error while exporting key.", keyName.EndsWith("Sub") ? 1 : 2), Find.MessageBoxesOf(() => Find.ShownUntilClosed(dialog)));
                         Assert.False(dialog.Visible);
                     }
             }

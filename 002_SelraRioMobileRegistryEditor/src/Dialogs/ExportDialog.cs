@@ -88,9 +88,10 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 				#endregion
 
 				exporter.SortKeysAndValues = false;
-				// BeginExport returns at once. ExportCallBack runs when the export ends and closes
-				// the dialog.
-				exporter.BeginExport( callback );
+				// The export starts once the dialog's window is made (Mono raises Load before that),
+				// so the exporter's Invoke calls reach this thread. BeginExport returns at once.
+				// ExportCallBack runs when the export ends and closes the dialog.
+				BeginInvoke( new MethodInvoker( () => exporter.BeginExport( callback ) ) );
 			}
 			catch( Exception ex ) {
 				MessageBox.Show( this, ex.Message, "Error Exporting Key", MessageBoxButtons.OK, MessageBoxIcon.Error );
