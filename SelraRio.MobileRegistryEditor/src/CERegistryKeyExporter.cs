@@ -25,7 +25,7 @@ namespace SelraRio.MobileRegistryEditor
         /// <summary>
         /// Gets the registry value where the export error occurred.
         /// </summary>
-        public CERegistryValue RegsitryValue
+        public CERegistryValue RegistryValue
         {
             get { return this.registryValue; }
         }

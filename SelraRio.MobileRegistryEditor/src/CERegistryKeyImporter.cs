@@ -28,11 +28,11 @@ namespace SelraRio.MobileRegistryEditor
             get { return errorMessage; }
         }
 
-        public ImportErrorEventArgs(int linNumber, string lineText, string errorMessage)
+        public ImportErrorEventArgs(int lineNumber, string lineText, string errorMessage)
         {
             this.lineText = lineText;
             this.errorMessage = errorMessage;
-            this.lineNumber = linNumber;
+            this.lineNumber = lineNumber;
         }        
     }
 

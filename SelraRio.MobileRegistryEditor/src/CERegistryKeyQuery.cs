@@ -107,7 +107,7 @@ namespace SelraRio.MobileRegistryEditor
 
         #endregion
 
-        #region Fileds
+        #region Fields
 
         private object stateObject;
 

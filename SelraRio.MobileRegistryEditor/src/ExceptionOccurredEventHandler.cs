@@ -5,5 +5,5 @@ namespace SelraRio.MobileRegistryEditor
 	/// <summary>
 	/// Raised with the exception caught during background registry work.
 	/// </summary>
-	public delegate void ExceptionOccurredEventHandler(object snder, System.Exception ex);
+	public delegate void ExceptionOccurredEventHandler(object sender, System.Exception ex);
 }

@@ -36,7 +36,7 @@ namespace SelraRio.MobileRegistryEditor
         private ToolBarButton tbbConnect;
         private ToolBarButton toolBarButton1;
         private ImageList ilListView;
-        private TabControl tcRegsitry;
+        private TabControl tcRegistry;
         private TabPage tpRegistry;
         private ToolBarButton tbbRefresh;
         private System.Windows.Forms.ColumnHeader colDataType;        
@@ -51,12 +51,12 @@ namespace SelraRio.MobileRegistryEditor
         private ContextMenu cmnuValues;
         private System.Windows.Forms.MenuItem cmnuNew;
         private System.Windows.Forms.MenuItem cmnuStringValue;
-        private System.Windows.Forms.MenuItem cmuBinaryValue;
+        private System.Windows.Forms.MenuItem cmnuBinaryValue;
         private System.Windows.Forms.MenuItem cmnuDwordValue;
         private System.Windows.Forms.MenuItem cmnuMultiStringValue;
         private System.Windows.Forms.MenuItem cmnuExpandedStringValue;
         private System.Windows.Forms.MenuItem cmnuRegistryKeyLine;
-        private System.Windows.Forms.MenuItem cmuRegistryKey;
+        private System.Windows.Forms.MenuItem cmnuRegistryKey;
         private System.Windows.Forms.MenuItem cmnuRefresh;
         private ToolBarButton toolBarButton2;
         private MenuItem cmnuRefreshValues;
@@ -94,7 +94,7 @@ namespace SelraRio.MobileRegistryEditor
             {
                 // Tab 0 holds the full registry tree and every other tab is treated as the
                 // favourites tree.
-                if (this.tcRegsitry.SelectedIndex == 0)
+                if (this.tcRegistry.SelectedIndex == 0)
                     return this.tvRegistry;
                 else
                     return this.tvexFavorites;
@@ -741,7 +741,7 @@ namespace SelraRio.MobileRegistryEditor
             this.RefreshRegistryKey(this.CurrentTreeView.SelectedNode, false, true);
         }
 
-        private void cmuRegistryKey_Click(object sender, System.EventArgs e)
+        private void cmnuRegistryKey_Click(object sender, System.EventArgs e)
         {
             NodeInfo nodeInfo = GetCurrentNodeInfo();
             if (nodeInfo != null)
@@ -755,7 +755,7 @@ namespace SelraRio.MobileRegistryEditor
             CreateValue(ValType.String);
         }
 
-        private void cmuBinaryValue_Click(object sender, System.EventArgs e)
+        private void cmnuBinaryValue_Click(object sender, System.EventArgs e)
         {
             CreateValue(ValType.Binary);
         }
@@ -925,7 +925,7 @@ namespace SelraRio.MobileRegistryEditor
 
                     if (CERegistryKey.IsBaseKey(rootKeyName))
                     {
-                        this.tcRegsitry.SelectedIndex = 0;
+                        this.tcRegistry.SelectedIndex = 0;
                         TreeNode rootNode = GetNodeByName(this.tvRegistry.Nodes[0], CERegistryKey.GetBaseKey(rootKeyName).Name);
                         this.tvRegistry.SelectedNode = rootNode;
                         rootNode.Expand();
@@ -1383,7 +1383,7 @@ namespace SelraRio.MobileRegistryEditor
             this.CommandRunning = false;
         }
 
-        private void query_ExceptionOccurred(object snder, System.Exception ex)
+        private void query_ExceptionOccurred(object sender, System.Exception ex)
         {
             if (!this.IsDisposed)
             {
@@ -1509,7 +1509,7 @@ namespace SelraRio.MobileRegistryEditor
         #endregion      
         #region Tab Control Event Handlers
 
-        private void tcRegsitry_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void tcRegistry_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             NodeInfo selectedNodeInfo = GetCurrentNodeInfo();
             SetStatusBarMessage(selectedNodeInfo);
@@ -1586,10 +1586,10 @@ namespace SelraRio.MobileRegistryEditor
 			this.cmnuRefreshValues = new System.Windows.Forms.MenuItem();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.cmnuNew = new System.Windows.Forms.MenuItem();
-			this.cmuRegistryKey = new System.Windows.Forms.MenuItem();
+			this.cmnuRegistryKey = new System.Windows.Forms.MenuItem();
 			this.cmnuRegistryKeyLine = new System.Windows.Forms.MenuItem();
 			this.cmnuStringValue = new System.Windows.Forms.MenuItem();
-			this.cmuBinaryValue = new System.Windows.Forms.MenuItem();
+			this.cmnuBinaryValue = new System.Windows.Forms.MenuItem();
 			this.cmnuDwordValue = new System.Windows.Forms.MenuItem();
 			this.cmnuMultiStringValue = new System.Windows.Forms.MenuItem();
 			this.cmnuExpandedStringValue = new System.Windows.Forms.MenuItem();
@@ -1603,7 +1603,7 @@ namespace SelraRio.MobileRegistryEditor
 			this.progressBar = new System.Windows.Forms.ProgressBar();
 			this.splitRegistryTree = new SelraRio.Windows.Forms.SplitterEx();
 			this.pnlLeft = new System.Windows.Forms.Panel();
-			this.tcRegsitry = new System.Windows.Forms.TabControl();
+			this.tcRegistry = new System.Windows.Forms.TabControl();
 			this.tpRegistry = new System.Windows.Forms.TabPage();
 			this.tvRegistry = new SelraRio.Windows.Forms.TreeViewEx();
 			this.cmnuRegistry = new System.Windows.Forms.ContextMenu();
@@ -1625,7 +1625,7 @@ namespace SelraRio.MobileRegistryEditor
 			this.pnlMainWindowSpacer.SuspendLayout();
 			this.pnlBottom.SuspendLayout();
 			this.pnlLeft.SuspendLayout();
-			this.tcRegsitry.SuspendLayout();
+			this.tcRegistry.SuspendLayout();
 			this.tpRegistry.SuspendLayout();
 			this.tpFavorites.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.statusPanel1)).BeginInit();
@@ -1806,7 +1806,7 @@ namespace SelraRio.MobileRegistryEditor
 			this.lvexValues.LabelEdit = true;
 			this.lvexValues.Location = new System.Drawing.Point(220, 3);
 			this.lvexValues.Name = "lvexValues";
-			this.lvexValues.ShowColumnSortGlpyh = true;
+			this.lvexValues.ShowColumnSortGlyph = true;
 			this.lvexValues.Size = new System.Drawing.Size(516, 318);
 			this.lvexValues.SmallImageList = this.ilListView;
 			this.lvexValues.TabIndex = 11;
@@ -1859,20 +1859,20 @@ namespace SelraRio.MobileRegistryEditor
 			// 
 			this.cmnuNew.Index = 2;
 			this.cmnuNew.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					this.cmuRegistryKey,
+																					this.cmnuRegistryKey,
 																					this.cmnuRegistryKeyLine,
 																					this.cmnuStringValue,
-																					this.cmuBinaryValue,
+																					this.cmnuBinaryValue,
 																					this.cmnuDwordValue,
 																					this.cmnuMultiStringValue,
 																					this.cmnuExpandedStringValue});
 			this.cmnuNew.Text = "New";
 			// 
-			// cmuRegistryKey
+			// cmnuRegistryKey
 			// 
-			this.cmuRegistryKey.Index = 0;
-			this.cmuRegistryKey.Text = "Registry Key";
-			this.cmuRegistryKey.Click += new System.EventHandler(this.cmuRegistryKey_Click);
+			this.cmnuRegistryKey.Index = 0;
+			this.cmnuRegistryKey.Text = "Registry Key";
+			this.cmnuRegistryKey.Click += new System.EventHandler(this.cmnuRegistryKey_Click);
 			// 
 			// cmnuRegistryKeyLine
 			// 
@@ -1885,11 +1885,11 @@ namespace SelraRio.MobileRegistryEditor
 			this.cmnuStringValue.Text = "String Value";
 			this.cmnuStringValue.Click += new System.EventHandler(this.cmnuStringValue_Click);
 			// 
-			// cmuBinaryValue
+			// cmnuBinaryValue
 			// 
-			this.cmuBinaryValue.Index = 3;
-			this.cmuBinaryValue.Text = "Binary Value";
-			this.cmuBinaryValue.Click += new System.EventHandler(this.cmuBinaryValue_Click);
+			this.cmnuBinaryValue.Index = 3;
+			this.cmnuBinaryValue.Text = "Binary Value";
+			this.cmnuBinaryValue.Click += new System.EventHandler(this.cmnuBinaryValue_Click);
 			// 
 			// cmnuDwordValue
 			// 
@@ -1984,25 +1984,25 @@ namespace SelraRio.MobileRegistryEditor
 			// pnlLeft
 			// 
 			this.pnlLeft.Controls.AddRange(new System.Windows.Forms.Control[] {
-																				  this.tcRegsitry});
+																				  this.tcRegistry});
 			this.pnlLeft.Dock = System.Windows.Forms.DockStyle.Left;
 			this.pnlLeft.Location = new System.Drawing.Point(0, 0);
 			this.pnlLeft.Name = "pnlLeft";
 			this.pnlLeft.Size = new System.Drawing.Size(212, 341);
 			this.pnlLeft.TabIndex = 9;
 			// 
-			// tcRegsitry
+			// tcRegistry
 			// 
-			this.tcRegsitry.Controls.AddRange(new System.Windows.Forms.Control[] {
+			this.tcRegistry.Controls.AddRange(new System.Windows.Forms.Control[] {
 																					 this.tpRegistry,
 																					 this.tpFavorites});
-			this.tcRegsitry.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.tcRegsitry.Location = new System.Drawing.Point(0, 0);
-			this.tcRegsitry.Name = "tcRegsitry";
-			this.tcRegsitry.SelectedIndex = 0;
-			this.tcRegsitry.Size = new System.Drawing.Size(212, 341);
-			this.tcRegsitry.TabIndex = 1;
-			this.tcRegsitry.SelectedIndexChanged += new System.EventHandler(this.tcRegsitry_SelectedIndexChanged);
+			this.tcRegistry.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.tcRegistry.Location = new System.Drawing.Point(0, 0);
+			this.tcRegistry.Name = "tcRegistry";
+			this.tcRegistry.SelectedIndex = 0;
+			this.tcRegistry.Size = new System.Drawing.Size(212, 341);
+			this.tcRegistry.TabIndex = 1;
+			this.tcRegistry.SelectedIndexChanged += new System.EventHandler(this.tcRegistry_SelectedIndexChanged);
 			// 
 			// tpRegistry
 			// 
@@ -2189,7 +2189,7 @@ namespace SelraRio.MobileRegistryEditor
 			this.pnlMainWindowSpacer.ResumeLayout(false);
 			this.pnlBottom.ResumeLayout(false);
 			this.pnlLeft.ResumeLayout(false);
-			this.tcRegsitry.ResumeLayout(false);
+			this.tcRegistry.ResumeLayout(false);
 			this.tpRegistry.ResumeLayout(false);
 			this.tpFavorites.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.statusPanel1)).EndInit();

@@ -44,7 +44,7 @@ namespace SelraRio.Windows.Forms
 			get => currentColumnSort;
         }
 
-		public bool ShowColumnSortGlpyh
+		public bool ShowColumnSortGlyph
 		{
 			get => showColumnSortGlyph;
             set => showColumnSortGlyph = value;

@@ -108,7 +108,7 @@ namespace SelraRio.Tests
             exporter.ExportErrorOccurred += (sender, e) => errors.Add(e);
             Assert.Throws<IOException>(() => exporter.Export());
             Assert.Equal("\\HKEY_LOCAL_MACHINE\\Failing", errors[0].RegistryKey.FullName);
-            Assert.Equal("Large", errors[0].RegsitryValue.Name);
+            Assert.Equal("Large", errors[0].RegistryValue.Name);
             Assert.IsType<IOException>(errors[0].Exception);
             // The failed export has let the file go.
             File.OpenWrite("/dev/full").Close();

@@ -212,7 +212,7 @@ namespace SelraRio.Tests
             using (MainWindow window = new MainWindow())
             {
                 window.Show();
-                Find.Control<TabControl>(window, "tcRegsitry").SelectedIndex = 1;
+                Find.Control<TabControl>(window, "tcRegistry").SelectedIndex = 1;
                 TreeView favorites = Find.Control<TreeView>(window, "tvexFavorites");
                 favorites.SelectedNode = Find.Node(favorites.Nodes[0], "Favorite");
                 ListView values = Find.Control<ListView>(window, "lvexValues");

@@ -14,7 +14,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 		private System.Windows.Forms.Panel pnlBody_Top;
 		private System.Windows.Forms.RadioButton rdoEdit;
 		private System.Windows.Forms.RadioButton rdoView;
-		private System.Windows.Forms.Label lvlValueData;
+		private System.Windows.Forms.Label lblValueData;
 		private System.Windows.Forms.Panel pnlBody_Bottom;
 		private ByteViewer byteViewer;
 		/// <summary>
@@ -173,7 +173,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(EditBinaryDialog));
 			this.txtValueData = new System.Windows.Forms.TextBox();
 			this.pnlBody_Top = new System.Windows.Forms.Panel();
-			this.lvlValueData = new System.Windows.Forms.Label();
+			this.lblValueData = new System.Windows.Forms.Label();
 			this.rdoView = new System.Windows.Forms.RadioButton();
 			this.rdoEdit = new System.Windows.Forms.RadioButton();
 			this.pnlBody_Bottom = new System.Windows.Forms.Panel();
@@ -228,7 +228,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			// pnlBody_Top
 			// 
 			this.pnlBody_Top.Controls.AddRange(new System.Windows.Forms.Control[] {
-																					 this.lvlValueData,
+																					 this.lblValueData,
 																					 this.rdoView,
 																					 this.rdoEdit});
 			this.pnlBody_Top.Dock = System.Windows.Forms.DockStyle.Top;
@@ -237,14 +237,14 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			this.pnlBody_Top.Size = new System.Drawing.Size(632, 28);
 			this.pnlBody_Top.TabIndex = 1;
 			// 
-			// lvlValueData
+			// lblValueData
 			// 
-			this.lvlValueData.AutoSize = true;
-			this.lvlValueData.Location = new System.Drawing.Point(2, 6);
-			this.lvlValueData.Name = "lvlValueData";
-			this.lvlValueData.Size = new System.Drawing.Size(63, 16);
-			this.lvlValueData.TabIndex = 2;
-			this.lvlValueData.Text = "Value Data:";
+			this.lblValueData.AutoSize = true;
+			this.lblValueData.Location = new System.Drawing.Point(2, 6);
+			this.lblValueData.Name = "lblValueData";
+			this.lblValueData.Size = new System.Drawing.Size(63, 16);
+			this.lblValueData.TabIndex = 2;
+			this.lblValueData.Text = "Value Data:";
 			// 
 			// rdoView
 			// 

@@ -148,8 +148,8 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 
 			// The key and value names are shown only when both are present. Otherwise only the
 			// exception message is shown.
-			if( e.RegistryKey != null && e.RegsitryValue != null ) {
-				errorString = string.Format( "{0} : {1} ({2})", e.RegistryKey.Name, e.RegsitryValue.Name, e.Exception.Message );
+			if( e.RegistryKey != null && e.RegistryValue != null ) {
+				errorString = string.Format( "{0} : {1} ({2})", e.RegistryKey.Name, e.RegistryValue.Name, e.Exception.Message );
 			}
 			else {
 				errorString = e.Exception.Message;
