@@ -73,9 +73,9 @@ namespace SelraRio.MobileRegistryEditor
         private MenuItem menuItem4;
         private MenuItem cmnuRenameValue;
         private MenuItem mnuRestartActiveSync;
-        private MenuItem menuItem7;
-        private MenuItem menuItem9;
         private MenuItem mnuNew;
+        private MenuItem menuItem9;
+        private MenuItem mnuEdit;
         private MenuItem mnuRegistryKey;
         private MenuItem mnuStringValue;
         private MenuItem mnuBinaryValue;
@@ -900,9 +900,9 @@ namespace SelraRio.MobileRegistryEditor
                 IDataObject obj = Clipboard.GetDataObject();
                 if (obj != null && obj.GetDataPresent(typeof(string)))
                 {
-                    string tmp = obj.GetData(DataFormats.Text).ToString();
+                    string clipboardText = obj.GetData(DataFormats.Text).ToString();
 
-                    string fullClipboardKeyName = CleanupKeyName(tmp);
+                    string fullClipboardKeyName = CleanupKeyName(clipboardText);
                     // A clipboard text is used as the Go To default only when its first path part
                     // is a hive name. For example, "[HKEY_LOCAL_MACHINE\Software]" is cleaned to
                     // HKEY_LOCAL_MACHINE\Software.
@@ -911,7 +911,7 @@ namespace SelraRio.MobileRegistryEditor
 
                     if (CERegistryKey.IsBaseKey(rootKeyName))
                     {
-                        dlg.KeyName = tmp;
+                        dlg.KeyName = clipboardText;
                     }
                 }
 
@@ -1075,10 +1075,10 @@ namespace SelraRio.MobileRegistryEditor
                 try
                 {
                     // A key is deleted by its path relative to its hive, through the hive key.
-                    string tmp = CERegistryKey.GetKeyPath(nodeInfo.KeyInfo.FullName);
+                    string keyPath = CERegistryKey.GetKeyPath(nodeInfo.KeyInfo.FullName);
                     CERegistryKey key = CERegistryKey.GetBaseKey(nodeInfo.KeyInfo.FullName);
 
-                    key.DeleteSubKey(tmp);
+                    key.DeleteSubKey(keyPath);
 
                     // The deleted key is also removed from the parent's cached subkey list, so a
                     // later expand without a refresh does not bring it back.
@@ -1123,7 +1123,7 @@ namespace SelraRio.MobileRegistryEditor
         /// <returns></returns>
         private bool DeleteValues(bool showConfirmDialog)
         {
-            string lastSucessfulValue = "";
+            string currentValueName = "";
 
             string promptMessage = null;
             if (this.lvexValues.SelectedItems.Count == 1)
@@ -1147,9 +1147,9 @@ namespace SelraRio.MobileRegistryEditor
                 {
                     foreach (ListViewItem lvi in this.lvexValues.SelectedItems)
                     {
-                        // This records the item being deleted when the error occurs, not the last
-                        // one that succeeded. Items deleted before the failure stay deleted.
-                        lastSucessfulValue = lvi.Text;
+                        // An error names the value being deleted; values deleted before it stay
+                        // deleted.
+                        currentValueName = lvi.Text;
                         CERegistryValue value = lvi.Tag as CERegistryValue;
                         if (value != null)
                         {
@@ -1166,7 +1166,7 @@ namespace SelraRio.MobileRegistryEditor
                 }
                 catch (Exception exc)
                 {
-                    string errorMessage = string.Format("Cannot delete value {0}. {1}", lastSucessfulValue, exc.Message);
+                    string errorMessage = string.Format("Cannot delete value {0}. {1}", currentValueName, exc.Message);
                     MessageBox.Show(this, errorMessage, "Error deleting value", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
@@ -1559,8 +1559,8 @@ namespace SelraRio.MobileRegistryEditor
 			this.menuFile = new System.Windows.Forms.MenuItem();
 			this.mnuImport = new System.Windows.Forms.MenuItem();
 			this.mnuExit = new System.Windows.Forms.MenuItem();
+			this.mnuEdit = new System.Windows.Forms.MenuItem();
 			this.mnuNew = new System.Windows.Forms.MenuItem();
-			this.menuItem7 = new System.Windows.Forms.MenuItem();
 			this.mnuRegistryKey = new System.Windows.Forms.MenuItem();
 			this.menuItem9 = new System.Windows.Forms.MenuItem();
 			this.mnuStringValue = new System.Windows.Forms.MenuItem();
@@ -1636,7 +1636,7 @@ namespace SelraRio.MobileRegistryEditor
 			// 
 			this.mainMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.menuFile,
-																					  this.mnuNew,
+																					  this.mnuEdit,
 																					  this.mnuTools});
 			// 
 			// menuFile
@@ -1659,19 +1659,19 @@ namespace SelraRio.MobileRegistryEditor
 			this.mnuExit.Text = "E&xit";
 			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
+			// mnuEdit
+			// 
+			this.mnuEdit.Index = 1;
+			this.mnuEdit.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																				   this.mnuNew,
+																				   this.menuGoto});
+			this.mnuEdit.Text = "Edit";
+			this.mnuEdit.Visible = false;
+			// 
 			// mnuNew
 			// 
-			this.mnuNew.Index = 1;
+			this.mnuNew.Index = 0;
 			this.mnuNew.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																				   this.menuItem7,
-																				   this.menuGoto});
-			this.mnuNew.Text = "Edit";
-			this.mnuNew.Visible = false;
-			// 
-			// menuItem7
-			// 
-			this.menuItem7.Index = 0;
-			this.menuItem7.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				      this.mnuRegistryKey,
 																				      this.menuItem9,
 																				      this.mnuStringValue,
@@ -1679,7 +1679,7 @@ namespace SelraRio.MobileRegistryEditor
 																				      this.mnuDwordValue,
 																				      this.mnuMultiStringValue,
 																				      this.mnuExpandedStringValue});
-			this.menuItem7.Text = "New";
+			this.mnuNew.Text = "New";
 			// 
 			// mnuRegistryKey
 			// 

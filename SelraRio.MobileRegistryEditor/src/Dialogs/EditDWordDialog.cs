@@ -74,7 +74,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			}
 		}
 
-		private void EditStringDialog_Load(object sender, System.EventArgs e)
+		private void EditDWordDialog_Load(object sender, System.EventArgs e)
 		{					
 			this.txtValueData.Focus();
 		}
@@ -207,7 +207,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "EditDWordDialog";
-            this.Load += new System.EventHandler(this.EditStringDialog_Load);
+            this.Load += new System.EventHandler(this.EditDWordDialog_Load);
             this.pnlBody.ResumeLayout(false);
             this.ResumeLayout(false);
 

@@ -10,7 +10,7 @@ using OpenNETCF.Desktop.Communication;
 namespace SelraRio.MobileRegistryEditor.Dialogs
 {
 	/// <summary>
-	/// Summary description for ConnectionDialog.
+	/// Summary description for RestartActiveSyncDialog.
 	/// </summary>
 	public class RestartActiveSyncDialog : System.Windows.Forms.Form
 	{
@@ -53,7 +53,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			}
 		}
 
-		private void ConnectionDialog_Load(object sender, System.EventArgs e)
+		private void RestartActiveSyncDialog_Load(object sender, System.EventArgs e)
 		{
 			timer.Start();
 			this.Text = "Restarting ActiveSync...";
@@ -205,7 +205,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			this.Name = "ConnectionDialog";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Connecting to device...";
-			this.Load += new System.EventHandler(this.ConnectionDialog_Load);
+			this.Load += new System.EventHandler(this.RestartActiveSyncDialog_Load);
 			this.pnlMainWindowSpacer.ResumeLayout(false);
 			this.pnlButtonSpacer.ResumeLayout(false);
 			this.ResumeLayout(false);
