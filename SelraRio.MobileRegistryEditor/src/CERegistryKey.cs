@@ -76,8 +76,7 @@ namespace SelraRio.MobileRegistryEditor
 		{
 			get
 			{
-				int val		= this.GetKeyInfo().SubKeyCount;
-				return val;
+				return this.GetKeyInfo().SubKeyCount;
 			}
 		}
 
@@ -85,8 +84,7 @@ namespace SelraRio.MobileRegistryEditor
 		{
 			get
 			{
-				int val		= this.GetKeyInfo().ValueCount;
-				return val;
+				return this.GetKeyInfo().ValueCount;
 			}
 		}
 
@@ -463,8 +461,7 @@ namespace SelraRio.MobileRegistryEditor
 			CERegistryKey key	= (CERegistryKey)obj;
 			// Keys order by full name, ignoring case; comparing with anything that is not a key
 			// throws on the cast.
-			int res	= String.Compare(this.fullName,key.FullName,true);
-			return res;
+			return String.Compare(this.fullName,key.FullName,true);
 		}
 
 		public void Dispose()

@@ -269,8 +269,7 @@ namespace SelraRio.MobileRegistryEditor
         private void ExportValue(CERegistryValue val)
         {
             string line;
-            ValType valType = val.Type;
-            switch (valType)
+            switch (val.Type)
             {
                 case ValType.String:
                     string data = val.Data.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"");

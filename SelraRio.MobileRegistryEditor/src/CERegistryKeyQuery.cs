@@ -164,8 +164,7 @@ namespace SelraRio.MobileRegistryEditor
                 }
                 else
                 {
-                    string subKeyFullName = CERegistryKey.GetKeyPath(keyFullName);
-                    key = this.baseKey.OpenSubKey(subKeyFullName);
+                    key = this.baseKey.OpenSubKey(CERegistryKey.GetKeyPath(keyFullName));
                 }
                 RegistryKeyInfo kInfo = key.GetKeyInfo();
                 if (QueryStarted != null)

@@ -27,8 +27,7 @@ namespace SelraRio.MobileRegistryEditor
 		{
 			CERegistryValue val	= (CERegistryValue)obj;
 			// Values order by name, ignoring case; any other object type throws on the cast.
-			int res	= String.Compare(this.Name,val.Name,true);
-			return res;
+			return String.Compare(this.Name,val.Name,true);
 		}
 
 			

@@ -629,8 +629,6 @@ namespace SelraRio.MobileRegistryEditor
                                 key.SetValue(value.Name, value.Type, value.Data);
                                 throw;
                             }
-                            CERegistryValue newValue = new CERegistryValue(value.KeyPath, newValueName, value.Type, value.Data, value.DataBuffer);
-
                             //change the collection value name
                             nodeInfo.Values[value.Name].Name = newValueName;
                         }
@@ -701,9 +699,8 @@ namespace SelraRio.MobileRegistryEditor
                 {
                     if (currentNode.Parent == this.tvexFavorites.Nodes[0])
                     {
-                        TreeNode node = this.tvexFavorites.SelectedNode;
-                        appSettings.MyNodes.Remove((NodeInfo)node.Tag);
-                        node.Remove();
+                        appSettings.MyNodes.Remove(nodeInfo);
+                        currentNode.Remove();
                         AppSettings.Save(appSettings);
                     }
                 }
@@ -794,9 +791,7 @@ namespace SelraRio.MobileRegistryEditor
         {
             if (this.lvexValues.SelectedItems.Count == 1)
             {
-                ListViewItem item = this.lvexValues.SelectedItems[0];
-                CERegistryValue value = (CERegistryValue)item.Tag;
-                item.BeginEdit();
+                this.lvexValues.SelectedItems[0].BeginEdit();
             }
         }
 
@@ -1300,8 +1295,6 @@ namespace SelraRio.MobileRegistryEditor
         /// <param name="overWrite">If true, will ignore current values if populated</param>
         private void CreateRegistryValueQuery(NodeInfo nodeInfo, bool overWrite)
         {
-            string keyPath = CERegistryKey.GetKeyPath(nodeInfo.KeyInfo.FullName);
-
             if (nodeInfo.Values == null || overWrite)
             {
                 using (CERegistryKey key = CERegistryKey.GetKeyFromFullName(nodeInfo.KeyInfo.FullName))
@@ -1401,7 +1394,7 @@ namespace SelraRio.MobileRegistryEditor
             this.tvRegistry.BeginUpdate();
             for (int i = 0; i < subKeyInfoList.Length; i++)
             {
-                RegistryKeyInfo keyInfo = (RegistryKeyInfo)subKeyInfoList[i];
+                RegistryKeyInfo keyInfo = subKeyInfoList[i];
                 NodeInfo nInfo = new NodeInfo();
                 nInfo.KeyInfo = keyInfo;
 

@@ -69,13 +69,7 @@ namespace SelraRio.MobileRegistryEditor
     /// </summary>
     public override bool Equals(object obj)
     {
-      bool result;
-      if (String.Compare(keyInfo.FullName, ((NodeInfo)obj).KeyInfo.FullName, true) == 0)
-        result = true;
-      else
-        result = false;
-
-      return result;
+      return String.Compare(keyInfo.FullName, ((NodeInfo)obj).KeyInfo.FullName, true) == 0;
     }
     #endregion
   }

@@ -45,7 +45,7 @@ namespace SelraRio.Windows.Forms
 
 				// The style is replaced rather than OR-ed, so any style bits from the base label
 				// are dropped and the native static control draws only the etched line.
-				createParams.Style = (int) WS_VISIBLE | (int) WS_CHILD | SS_ETCHEDHORZ;
+				createParams.Style = WS_VISIBLE | WS_CHILD | SS_ETCHEDHORZ;
 				
 				return createParams; 
 			} 

@@ -94,9 +94,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
                 {
                     uint valueDataUint = uint.Parse(txtValueData.Text, acceptedNumberStyles);
 
-                    byte[] valueDataBuffer = BitConverter.GetBytes(valueDataUint);
-
-                    byteCount = valueDataBuffer.Length;
+                    byteCount = BitConverter.GetBytes(valueDataUint).Length;
                 }
 
 				this.UpdateByteCount(byteCount);

@@ -51,8 +51,7 @@ namespace SelraRio.MobileRegistryEditor.Dialogs
 			{
 				// The text is saved as typed, with no trimming. An empty box saves an empty
 				// string.
-				string stringValue = this.txtValueData.Text;
-				SaveValue(this.txtValueName.Text, valType, stringValue);
+				SaveValue(this.txtValueName.Text, valType, this.txtValueData.Text);
 
 				this.DialogResult = DialogResult.OK;
 				this.Close();

@@ -20,7 +20,6 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 		private delegate void PerformStepDelegate();
 		private delegate void UpdateInterfaceDelegate(string keyName);
 
-		private CERegistryKey  key;
 		private AppSettings    appSettings;
 		private CERegistryKeyExporter exporter;
 		private string fullName;
@@ -36,7 +35,6 @@ namespace SelraRio.MobileRegistryEditor.Dialogs {
 		public ExportDialog( string fullName, string fileName, AppSettings appSettings ) {
 			InitializeComponent();
 			this.fullName    = fullName;
-			this.key         = this.key;
 			this.appSettings = appSettings;
 
 			this.exporter = new CERegistryKeyExporter( fullName, fileName, null );
