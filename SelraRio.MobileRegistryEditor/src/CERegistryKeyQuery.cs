@@ -188,8 +188,7 @@ namespace SelraRio.MobileRegistryEditor
                     buffer, ref capacity, 0, null, 0, 0);
 
                 int subKeyIndex = 0;
-                // 259 is ERROR_NO_MORE_ITEMS.
-                while (retVal != 259)
+                while (retVal != NativeMethods.ERROR_NO_MORE_ITEMS)
                 {
                     if (this.isStopped)
                         break;
